@@ -6,7 +6,6 @@ using Fenvevo.Core.Workbench;
 
 using Fenvevo.Device.Controllers.DeviceController;
 using Fenvevo.Device.Controllers.DocumentBoxController;
-using Fenvevo.Device.Controllers.DeviceFaxNotificationsController;
 
 using Fenvevo.Device.Applications.CommonDeviceProperties;
 using Fenvevo.Device.Applications.CommonDeviceProperties.WindowManager;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Fenvevo.Core.CmdConsole;
 using Fenvevo.Core.Launcher;
 using Fenvevo.Core.Workbench;
-using Fenvevo.Core.Network;
 
 using Fenvevo.Device.Applications.CommonDeviceProperties;
 using Fenvevo.Device.Applications.CommonDeviceProperties.WindowManager;

@@ -16,10 +16,8 @@ using Fenvevo.Core.Adaptors.Soap;
 using Fenvevo.Core.Launcher;
 using Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Services.Soap;
-using Fenvevo.Core.Services.Soap.XsdParserNsp;
 using Fenvevo.Core.Services.Soap.AuthenticationAuthorization;
 using Fenvevo.Core.Services.Soap.DeviceSettingManagement.DocumentBoxInformation;
-using Fenvevo.Core.Utils;
 using Fenvevo.Core.Workbench;
 
 using Fenvevo.Device.Applications.CommonDeviceProperties.WindowManager;

@@ -1,4 +1,4 @@
-namespace Jalrovik.CoreServices.Common
+namespace Fenvevo.Core.Common
 {
     /// <summary>
     /// Description of ApplicationData.

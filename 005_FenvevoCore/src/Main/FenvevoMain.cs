@@ -103,10 +103,10 @@ namespace Fenvevo.Core.Main
             {
                 ApplicationData.DeviceName = argstr[1];
                 ApplicationData.DriverName = argstr[2];
-                ApplicationData.ApplicationMode = ApplicationData.Connection.Local;
+                ApplicationData.ConnectionMode = ApplicationData.Connection.USB;
                 if (argstr.Length > 3)
                 {
-                    ApplicationData.ApplicationMode = ApplicationData.Connection.Network;
+                    ApplicationData.ConnectionMode = ApplicationData.Connection.NETWORK;
                     string portName = argstr[2];
                     if (portName.Contains("_"))
                     {

@@ -1,6 +1,7 @@
 using ICSharpCode.Core;
 using Fenvevo.Core.Common.Localization;
 using Fenvevo.Core.Services.Configuration;
+using Configuration = Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Services.DbController;
 using Fenvevo.Core.Workspace.Gui;
 using Fenvevo.Core.Workspace.Migration;

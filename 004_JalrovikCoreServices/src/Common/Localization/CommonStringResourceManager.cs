@@ -2,7 +2,7 @@ using System.Resources;
 using Jalrovik.CoreServices.Common.Resources;
 
 
-namespace Jalrovik.CoreServices.Common.Localization
+namespace Fenvevo.Core.Common.Localization
 {
 	/// <summary>
 	/// The singleton instance of the ResourceManager

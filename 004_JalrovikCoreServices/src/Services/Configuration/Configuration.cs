@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections;
 using ICSharpCode.Core;
 
-namespace Jalrovik.CoreServices.Services.Configuration
+namespace Fenvevo.Core.Services.Configuration
 {
 	/// <summary>
 	/// ConfigProperty.

@@ -4,7 +4,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 
-namespace Jalrovik.CoreServices.Services.Configuration
+namespace Fenvevo.Core.Services.Configuration
 {
 	/// <summary>
 	/// Description of PropertyXml.

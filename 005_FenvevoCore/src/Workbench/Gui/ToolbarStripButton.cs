@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using ICSharpCode.Core;
 
-using Fenvevo.Core.Properties;
 
 
 namespace Fenvevo.Core.Workbench.Gui

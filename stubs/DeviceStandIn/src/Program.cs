@@ -1,0 +1,1 @@
+namespace DeviceStandIn { internal static class Program { private static int Main(string[] args) { return 0; } } }
