@@ -501,8 +501,9 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                     switch (devgen)
                     {
                         case DeviceController.DeviceController.KX_GEN_WC2:
-                            // The WC2 controller must already be assigned on this object. This
-                            // method does not create it.
+                            // The WC2 controller works with the device of the login controller
+                            // made above.
+                            _docBoxControllerWC2_ = new DocumentBoxControllerWC2();
                             faxBOXList = _docBoxControllerWC2_.getDocList(userLoginName, userPassword_, boxKind, boxNumber, boxPassword);
                             break;
                         case DeviceController.DeviceController.KX_GEN_WC3:
@@ -780,6 +781,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                     {
 
                         case DeviceController.DeviceController.KX_GEN_WC2:
+                            _docBoxControllerWC2_ = new DocumentBoxControllerWC2();
                             documentListValue = _docBoxControllerWC2_.getDocList(userLoginName, userPassword_, boxKind, boxNumber, boxPassword);
                             break;
                         case DeviceController.DeviceController.KX_GEN_WC3:

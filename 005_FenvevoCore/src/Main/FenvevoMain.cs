@@ -98,8 +98,8 @@ namespace Fenvevo.Core.Main
 
             // Positional arguments: argstr[1] is the device and argstr[2] the driver or port. With
             // more than three arguments, argstr[2] is read as the port name and argstr[3] replaces
-            // the driver name. At least three entries are needed here, or the indexing throws.
-            if (argstr.Length != 0)
+            // the driver name. Switches (a first argument starting with SWITCH_CH) are not positional.
+            if (argstr.Length > 2 && !argstr[0].StartsWith(SWITCH_CH))
             {
                 ApplicationData.DeviceName = argstr[1];
                 ApplicationData.DriverName = argstr[2];

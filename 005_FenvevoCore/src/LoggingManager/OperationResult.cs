@@ -1,0 +1,11 @@
+namespace Fenvevo.Core.LoggingManager
+{
+    /// <summary>
+    /// Result of a start attempt.
+    /// </summary>
+    public enum OperationResult
+    {
+        Failed,
+        Success
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenvevo.Core.LoggingManager.Resuorces
+{
+    /// <summary>
+    /// String table of the logging module (StringResource.resx), registered with ResourceService
+    /// by the LoggingManager activator.
+    /// </summary>
+    internal class StringResource
+    {
+    }
+}
