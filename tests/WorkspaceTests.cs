@@ -24,6 +24,7 @@ namespace Program.Tests
         readonly string root = Path.Combine(Path.GetTempPath(), "wstest-" + Guid.NewGuid().ToString("N"));
         readonly string outDir = Path.GetDirectoryName(typeof(WorkspaceTests).Assembly.Location);
         readonly WorkspaceManager manager;
+        readonly string workspaceDirectory = Config.WorkspaceDirectory;
 
         public WorkspaceTests()
         {
@@ -49,8 +50,11 @@ namespace Program.Tests
                 manager.CloseWorkspace();
             }
             WorkspaceManager.WS_LOADED = false;
+            DbControllerFactory.GetDbController().Close();
             Config.CommandLine = false;
             Config.WorkspaceProperty = null;
+            Config.WorkspaceDirectory = workspaceDirectory;
+            PropertyService.Set(WorkspaceManager.WS_HISTORY_PROP, new Properties());  // the loads added the temp folders
             Directory.Delete(root, true);
         }
 

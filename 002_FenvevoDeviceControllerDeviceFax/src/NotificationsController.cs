@@ -341,12 +341,12 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                                     if (startTime > 0)
                                     {
                                         // The device reports the start time as seconds since 1970
-                                        // UTC. Adding (Now - UtcNow) ticks moves it to local time.
+                                        // UTC. Adding the current UTC offset moves it to local time.
                                         // For example 3600 seconds becomes 01:00 UTC, and at UTC+2
                                         // that shows as 03:00.
                                         var d1 = new DateTime(1970, 1, 1, 0, 0, 0);
                                         d1 = d1.AddSeconds(startTime);
-                                        d1 = d1.AddTicks(DateTime.Now.Ticks - DateTime.UtcNow.Ticks);
+                                        d1 = d1.Add(TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow));
                                         common.start_time = ConvertStringtoDateEntry(d1.ToString());
                                     }
                                 }

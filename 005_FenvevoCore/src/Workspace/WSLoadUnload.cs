@@ -18,9 +18,10 @@ namespace Fenvevo.Core.Workspace
 
         private static readonly WSLoadUnload instance = new WSLoadUnload();
 
+        /// <summary>
+        /// The features of the loaded workspace: built by WSLoaded, kept until WSUnload.
+        /// </summary>
         private List<IWorkspaceFeature> features;
-
-        private bool loaded = false;
 
         public static WSLoadUnload Instance
         {
@@ -32,6 +33,7 @@ namespace Fenvevo.Core.Workspace
         /// </summary>
         public void WSLoaded()
         {
+            features = AddInTree.BuildItems<IWorkspaceFeature>(FEATURES_PATH, null, false);
             foreach (IWorkspaceFeature feature in GetFeatures(Configuration.FeaturesInstalled))
             {
                 logger.Debug("WSLoadUnload.WSLoaded(): " + feature.Name);
@@ -44,7 +46,6 @@ namespace Fenvevo.Core.Workspace
                     logger.Error("WSLoadUnload.WSLoaded(): " + feature.Name, e);
                 }
             }
-            loaded = true;
         }
 
         /// <summary>
@@ -52,11 +53,10 @@ namespace Fenvevo.Core.Workspace
         /// </summary>
         public void WSUnload()
         {
-            if (!loaded)
+            if (features == null)
             {
                 return;
             }
-            loaded = false;
 
             foreach (IWorkspaceFeature feature in GetFeatures(Configuration.FeaturesInstalled))
             {
@@ -70,20 +70,18 @@ namespace Fenvevo.Core.Workspace
                     logger.Error("WSLoadUnload.WSUnload(): " + feature.Name, e);
                 }
             }
+            features = null;
         }
 
         /// <summary>
-        /// The workspace features of the add-in tree whose names are in the given list, built once.
+        /// The workspace features whose names are in the given list: those of the loaded workspace,
+        /// or, before WSLoaded, new ones from the add-in tree.
         /// </summary>
         internal List<IWorkspaceFeature> GetFeatures(ArrayList names)
         {
-            if (features == null)
-            {
-                features = AddInTree.BuildItems<IWorkspaceFeature>(FEATURES_PATH, null, false);
-            }
-
+            List<IWorkspaceFeature> all = features ?? AddInTree.BuildItems<IWorkspaceFeature>(FEATURES_PATH, null, false);
             List<IWorkspaceFeature> named = new List<IWorkspaceFeature>();
-            foreach (IWorkspaceFeature feature in features)
+            foreach (IWorkspaceFeature feature in all)
             {
                 if (names != null && names.Contains(feature.Name))
                 {

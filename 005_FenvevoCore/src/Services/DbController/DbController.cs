@@ -66,9 +66,12 @@ namespace Fenvevo.Core.Services.DbController
             return new FbConnection(GetConnectionString(CurrentDatabasePath()));
         }
 
+        /// <summary>
+        /// Connections are not pooled, so a closed connection leaves no handle on the file; what
+        /// remains is to go back to the loaded workspace's database.
+        /// </summary>
         public void Close()
         {
-            FbConnection.ClearAllPools();
             dbSource = null;
         }
 

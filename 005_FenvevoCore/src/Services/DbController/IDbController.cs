@@ -19,7 +19,8 @@ namespace Fenvevo.Core.Services.DbController
         DbConnection CreateConnection();
 
         /// <summary>
-        /// Releases the database file and returns to the database of the loaded workspace.
+        /// Ends the use of the database given by SetDbSource: the next connections go to the
+        /// database of the loaded workspace.
         /// </summary>
         void Close();
     }

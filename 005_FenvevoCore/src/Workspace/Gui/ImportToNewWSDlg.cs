@@ -130,7 +130,7 @@ namespace Fenvevo.Core.Workspace.Gui
             MinimizeBox = false;
             Name = "ImportToNewWSDlg";
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             Text = ResourceService.GetString("import_ws_title");
             ResumeLayout(false);
             PerformLayout();

@@ -1,7 +1,6 @@
-using System;
 using System.Windows.Forms;
 
-using Fenvevo.Device.Controllers.LoginController;
+using Fenvevo.Device.Controllers.DocumentBoxController;
 using Fenvevo.Device.Services.DeviceConnection;
 using Fenvevo.Device.Services.DeviceConnection.ValueObjects;
 
@@ -60,14 +59,35 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
             return false;
         }
 
+        /// <summary>
+        /// Logs in to the device with the login and out again: true when the device accepts it with
+        /// at least the level. A device that cannot be reached throws.
+        /// </summary>
         private static bool TryLogin(ConnectionInfo connection, string userName, string password, LoginLevel level)
         {
-            throw new NotImplementedException();
+            IDocumentBoxController session = DocumentBoxController.GetController(connection.ModelName, connection.GetAdaptorParams(), false);
+            if (connection.getSoapParams().IsUseSSL)
+                session.setServerSsl(connection.ModelName, connection.IpAddress);
+            else
+                session.setServer(connection.ModelName, connection.IpAddress);
+
+            UserLevelType userLevel = session.GetCurrentUserAccess(userName, password);
+            if (userLevel != UserLevelType.None)
+                session.logout();
+            logger.Debug("GuiCheckLogin.TryLogin(): " + userName + " at " + connection.IpAddress + " has level " + userLevel);
+
+            if (level == LoginLevel.Administrator)
+                return userLevel == UserLevelType.Administrator || userLevel == UserLevelType.Administrator_ADMIN_AUTH;
+            return userLevel != UserLevelType.None;
         }
 
+        /// <summary>
+        /// Stores the login as the device's login in the workspace.
+        /// </summary>
         private static void StoreLogin(string deviceId, string userName, string password)
         {
-            throw new NotImplementedException();
+            AccDeviceTable.Execute("UPDATE ACC_DEVICE SET LOGIN_USER = @p0, LOGIN_PASSWORD = @p1 WHERE DEVICE_ID = @p2",
+                userName, password, deviceId);
         }
     }
 }
