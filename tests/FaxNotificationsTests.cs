@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Resources;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Fenvevo.Core.Workbench;
@@ -160,6 +161,7 @@ namespace Program.Tests
         [InlineData("127.0.0.250")]
         public void Launcher_RefusesAnInvalidAddressOrOneOfNoDevice(string address)
         {
+            ResourceService.RegisterNeutralStrings(new ResourceManager("Fenvevo.Core.Manager.Resources.StringResource", typeof(WorkbenchForm).Assembly));
             string error = new DeviceFaxNotificationsLauncher().Launch(new Dictionary<string, string[]> { { "a", new[] { address } } }, null);
             Assert.Equal(ResourceService.GetString("param_err_invalid_ip_address"), error);
             Assert.NotEqual("param_err_invalid_ip_address", error);

@@ -43,7 +43,7 @@ namespace Fenvevo.Core.Launcher
 
         /// <summary>
         /// Runs the first launcher whose name is a switch of args: its parameters are validated,
-        /// the device at the /a address must support it, and it is launched in a
+        /// the device at the /a address must support it (else the invalid-address text), and it is launched in a
         /// LauncherAppContext whose message loop runs until its last form closes. An error is
         /// shown to the user. Without such a switch the workbench window runs.
         /// </summary>
@@ -64,7 +64,7 @@ namespace Fenvevo.Core.Launcher
                     args.TryGetValue(ADDRESS_SWITCH, out address);
                     if (!launcher.Supported(address != null && address.Length > 0 ? address[0] : null))
                     {
-                        error = string.Format(ResourceService.GetString("launch_err_not_supported"), launcher.TranslatedName);
+                        error = ResourceService.GetString("param_err_invalid_ip_address");
                     }
                 }
 

@@ -156,6 +156,8 @@ namespace Fenvevo.Core.Main
             verifyExecution(createdNew);
 
             Application.EnableVisualStyles();
+            // The main thread owns the Windows Forms context before the splash thread makes a control.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             ResourceService.RegisterNeutralStrings(new ResourceManager(typeof(StringResource)));
             logger.Debug("FenvevoMain.Main(): Version is " + (GetInformationalVersion() ?? "<null>"));
 

@@ -43,6 +43,7 @@ namespace Fenvevo.Core.Workspace
         {
             try
             {
+                lock (DbController.SyncRoot)
                 using (DbConnection connection = DbControllerFactory.GetDbController().CreateConnection())
                 using (XmlTextWriter writer = new XmlTextWriter(fileName, Encoding.UTF8))
                 {
@@ -101,6 +102,7 @@ namespace Fenvevo.Core.Workspace
                     throw new XmlException("Not a workspace file: " + fileName);
                 }
 
+                lock (DbController.SyncRoot)
                 using (DbConnection connection = DbControllerFactory.GetDbController().CreateConnection())
                 {
                     connection.Open();

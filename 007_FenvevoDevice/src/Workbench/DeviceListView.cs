@@ -53,15 +53,6 @@ namespace Fenvevo.Device.Workbench
             }
         }
 
-        /// <summary>
-        /// Reads the device rows again and repaints.
-        /// </summary>
-        public override void Refresh()
-        {
-            LoadDevices();
-            base.Refresh();
-        }
-
         private void LoadDevices()
         {
             listView.BeginUpdate();

@@ -32,6 +32,12 @@ namespace Fenvevo.Core.Services.DbController
         };
 
         /// <summary>
+        /// Held while a connection is open by code that may run beside another thread's: the
+        /// embedded engine can hang when one thread attaches while another detaches.
+        /// </summary>
+        public static readonly object SyncRoot = new object();
+
+        /// <summary>
         /// Database file given by SetDbSource; null when the loaded workspace's database is used.
         /// </summary>
         private string dbSource;
@@ -67,11 +73,12 @@ namespace Fenvevo.Core.Services.DbController
         }
 
         /// <summary>
-        /// Connections are not pooled, so a closed connection leaves no handle on the file; what
-        /// remains is to go back to the loaded workspace's database.
+        /// Releases the pooled connections (their handles on the file) and goes back to the loaded
+        /// workspace's database.
         /// </summary>
         public void Close()
         {
+            FbConnection.ClearAllPools();
             dbSource = null;
         }
 

@@ -7,12 +7,14 @@ namespace Fenvevo.Device.Services.DeviceConnection
 {
     /// <summary>
     /// Runs SQL on the ACC_DEVICE table of the current workspace database. The values are passed as
-    /// the parameters @p0, @p1, ... in order.
+    /// the parameters @p0, @p1, ... in order. Each runs under DbController.SyncRoot, as the
+    /// background polls use the database too.
     /// </summary>
     internal static class AccDeviceTable
     {
         internal static DataTable Select(string sql, params object[] values)
         {
+            lock (DbController.SyncRoot)
             using (DbConnection connection = DbControllerFactory.GetDbController().CreateConnection())
             {
                 connection.Open();
@@ -28,6 +30,7 @@ namespace Fenvevo.Device.Services.DeviceConnection
 
         internal static int Execute(string sql, params object[] values)
         {
+            lock (DbController.SyncRoot)
             using (DbConnection connection = DbControllerFactory.GetDbController().CreateConnection())
             {
                 connection.Open();
