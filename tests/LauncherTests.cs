@@ -82,8 +82,20 @@ namespace Program.Tests
             };
             check.Start();
 
-            launchPad.BeginLaunch(new Dictionary<string, string[]> { { "splashoff", new string[0] } });
-            check.Dispose();
+            // Conditions of other add-ins in the shared tree read the device table on a selection.
+            string folder = Path.Combine(Path.GetTempPath(), "LauncherTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Fenvevo.Core.Services.DbController.DbControllerFactory.GetDbController().SetDbSource(Path.Combine(folder, "knvws.fdb"));
+            try
+            {
+                launchPad.BeginLaunch(new Dictionary<string, string[]> { { "splashoff", new string[0] } });
+            }
+            finally
+            {
+                check.Dispose();
+                Fenvevo.Core.Services.DbController.DbControllerFactory.GetDbController().Close();
+                Directory.Delete(folder, true);
+            }
 
             Assert.Empty(launcher.Calls);
             Assert.Equal(new[] { "Tests Item False", "Fill", "True" }, seen.ToArray());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Windows.Forms;
 
 using Fenvevo.Core.Workbench;
@@ -13,6 +14,8 @@ namespace Fenvevo.Device.Workbench
     /// </summary>
     public class DeviceListView : UserControl, IManagerView
     {
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger("remotefax.log");
+
         private readonly ListView listView = new ListView();
 
         public event EventHandler SelectionChanged;
@@ -57,11 +60,19 @@ namespace Fenvevo.Device.Workbench
         {
             listView.BeginUpdate();
             listView.Items.Clear();
-            foreach (DataRow row in AccDeviceTable.Select("SELECT DEVICE_ID, MODEL_NAME, IP_ADDRESS, HOST_NAME FROM ACC_DEVICE ORDER BY IP_ADDRESS").Rows)
+            try
             {
-                ListViewItem item = new ListViewItem(new string[] { row["MODEL_NAME"] as string, row["IP_ADDRESS"] as string, row["HOST_NAME"] as string });
-                item.Tag = row["DEVICE_ID"];
-                listView.Items.Add(item);
+                foreach (DataRow row in AccDeviceTable.Select("SELECT DEVICE_ID, MODEL_NAME, IP_ADDRESS, HOST_NAME FROM ACC_DEVICE ORDER BY IP_ADDRESS").Rows)
+                {
+                    ListViewItem item = new ListViewItem(new string[] { row["MODEL_NAME"] as string, row["IP_ADDRESS"] as string, row["HOST_NAME"] as string });
+                    item.Tag = row["DEVICE_ID"];
+                    listView.Items.Add(item);
+                }
+            }
+            catch (DbException ex)
+            {
+                // A start from the command line may leave no workspace loaded: the list stays empty.
+                logger.Info("DeviceListView: no workspace database to list devices from: " + ex.Message);
             }
             listView.EndUpdate();
         }
