@@ -81,13 +81,19 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
         }
 
         /// <summary>
-        /// Makes a new NotifyIcon for every notification and never disposes it, so each balloon
-        /// leaves its own tray icon behind. It is called from the DoWork handlers, that is, off the
-        /// UI thread.
+        /// Makes a new NotifyIcon for every notification and keeps it until the form is disposed, so
+        /// each balloon leaves its own tray icon behind. It is called from the DoWork handlers and
+        /// passes itself to the UI thread, which owns every icon.
         /// </summary>
         public void triggerNotification(String modelname, String ip, String hostname, String notifType)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(delegate { triggerNotification(modelname, ip, hostname, notifType); }));
+                return;
+            }
             NotifyIcon notifyIcon = new NotifyIcon();
+            components.Add(notifyIcon);
             notifyIcon.Icon = System.Drawing.SystemIcons.Information;
             notifyIcon.Visible = true;
             notifyIcon.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), String.Format(ResourceService.GetString("notif_messageBalloon"), modelname, ip, hostname) + Environment.NewLine + String.Format(ResourceService.GetString("notif_bodywithdetailsBalloon"), notifType), ToolTipIcon.Info);
@@ -100,6 +106,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
         public void initializeNotifyIconWithDummy()
         {
             NotifyIcon notifyIcon = new NotifyIcon();
+            components.Add(notifyIcon);
             notifyIcon.Icon = System.Drawing.SystemIcons.Information;
             notifyIcon.Visible = true;
             notifyIcon.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), ResourceService.GetString("CpSectionInit"), ToolTipIcon.Info);

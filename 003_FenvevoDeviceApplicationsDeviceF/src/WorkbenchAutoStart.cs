@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
 {
     /// <summary>
-    /// Activator whose Start creates and shows the hidden FaxLog form; Initialize and Stop do
-    /// nothing.
+    /// Activator whose Start creates and shows the hidden FaxLog form and disposes it, with its tray
+    /// icons, on the UI thread when the application exits; Initialize and Stop do nothing.
     /// </summary>
     sealed class WorkbenchAutoStart : Fenvevo.Core.Extension.IActivator
     {
@@ -53,6 +53,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
         {
             FaxLog fl = new FaxLog();
             fl.Show();
+            System.Windows.Forms.Application.ApplicationExit += delegate { if (!fl.InvokeRequired) fl.Dispose(); };
         }
 
     }
