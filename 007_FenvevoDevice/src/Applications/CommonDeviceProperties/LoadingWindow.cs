@@ -81,7 +81,7 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
         }
 
         /// <summary>
-        /// Closes the window; may be called from the worker thread.
+        /// Ends the modal window; may be called from the worker thread.
         /// </summary>
         public void CloseProgress()
         {
@@ -89,8 +89,8 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
                 return;
             if (InvokeRequired)
                 BeginInvoke(new MethodInvoker(CloseProgress));
-            else if (Visible)
-                Close();
+            else
+                DialogResult = DialogResult.OK;
         }
 
         protected override void OnShown(EventArgs e)
