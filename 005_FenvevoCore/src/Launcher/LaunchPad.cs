@@ -76,6 +76,8 @@ namespace Fenvevo.Core.Launcher
                 if (error != null)
                 {
                     ShowError(error);
+                    // No message loop ran: Exit raises ApplicationExit, on which add-ins release their windows.
+                    Application.Exit();
                     return;
                 }
                 if (appContext.FormCount > 0)
