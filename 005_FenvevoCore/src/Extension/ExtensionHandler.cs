@@ -17,7 +17,6 @@ namespace Fenvevo.Core.Extension
     public static class ExtensionHandler
     {
         public const string ACTIVATORS_PATH = "/Fenvevo/Activators";
-        public const string FEATURES_PATH = "/Fenvevo/Workspace/Features";
 
         private static ILog logger = LogManager.GetLogger("remotefax.log");
 
@@ -59,7 +58,7 @@ namespace Fenvevo.Core.Extension
             }
 
             ArrayList features = new ArrayList();
-            foreach (IWorkspaceFeature feature in AddInTree.BuildItems<IWorkspaceFeature>(FEATURES_PATH, null, false))
+            foreach (IWorkspaceFeature feature in AddInTree.BuildItems<IWorkspaceFeature>(WSLoadUnload.FEATURES_PATH, null, false))
             {
                 if (feature != null && !features.Contains(feature.Name))
                 {
