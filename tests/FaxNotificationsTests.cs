@@ -107,16 +107,20 @@ namespace Program.Tests
             Assert.Equal(new[] { "test-wc3 False False False   1234 False", "test-wc3-b True True True 2 Support  False" }, Entries());
         }
 
-        [Fact]
-        public void WrongBoxPassword_ShowsTheMessageAndKeepsTheDialogOpen()
+        [Theory]
+        [InlineData(FaxDevices.Wc3Id, "Sales", "1234")]
+        [InlineData(FaxDevices.Wc2Id, "Front desk", "2468")]
+        public void WrongBoxPassword_ShowsTheMessageAndKeepsTheDialogOpen_TheRightOneIsSaved(string deviceId, string box, string password)
         {
-            DeviceNotifications dialog = Open(FaxDevices.Wc3Id);
-            ChooseBox(dialog, "Sales", "0000");
+            DeviceNotifications dialog = Open(deviceId);
+            ChooseBox(dialog, box, "0000");
             Assert.Equal(dialog.Text, Save(dialog));
             Assert.False(dialog.IsDisposed);
             Assert.Equal("", dialog.Controls["txtBoxPassword"].Text);
             Assert.False(File.Exists(Path.Combine(folder, "NotificationSettings.xml")));
-            dialog.Close();
+            dialog.Controls["txtBoxPassword"].Text = password;
+            Assert.Null(Save(dialog));
+            Assert.Equal(new[] { deviceId + " True True True 1 " + box + " " + password + " False" }, Entries());
         }
 
         class View : Control, IManagerView

@@ -236,6 +236,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                     notifForms.Shown += new EventHandler(appContext.OnFormShown);
                     appContext.FormCount++;
                     notifForms.ShowDialog(WorkbenchForm.Instance);
+                    notifForms.Dispose();
 
                 }
             }
@@ -464,6 +465,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                 {
                     case "WC2":
                         {
+                            docBoxController = DocumentBoxController.GetController(this.modelName, connection.GetAdaptorParams(), false);
+                            Login(userValue.UserLogin, userValue.UserPassword, connection.Login.AuthenticateMode);
                             _docBoxControllerWC2_ = new DocumentBoxControllerWC2();
 
                             boxListValues = (BoxListValue)_docBoxControllerWC2_.getBoxList(this.userLoginName, this.userPassword_, BoxKindWithAll.Local);
