@@ -51,6 +51,11 @@ namespace Program.Tests
                     "start:gen", "text:WC3", "end:gen", "end:models" }, handler.Events);
                 Assert.Same(handler.GetResult(), table);
                 Assert.Equal("WC3", table["gen"]);
+
+                // the file is released after the parse, and after one that throws on malformed XML
+                File.WriteAllText(file, "<models><model>");
+                Assert.ThrowsAny<XmlException>(() => new CreateParser(new ItemHandler()).Parse(file));
+                File.WriteAllText(file, "");
             }
             finally
             {

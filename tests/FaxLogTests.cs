@@ -1,7 +1,9 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -80,8 +82,29 @@ namespace Program.Tests
             Assert.False(Notified());
 
             FaxDevices.AddEntry(devices.Wc3.DeviceFile, "printlogsnmp");
-            using (new FaxLog())
-                WaitFor(Notified);
+            using (FaxLog faxLog = new FaxLog())
+            {
+                // shown as WorkbenchAutoStart shows it: the balloon's icon goes when its balloon closes
+                faxLog.Show();
+                IContainer components = (IContainer)typeof(FaxLog).GetField("components", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(faxLog);
+                Func<int> icons = () => components.Components.OfType<NotifyIcon>().Count();
+                int before = icons();
+                WaitFor(() => { Application.DoEvents(); return Notified() && icons() > before; });
+                WaitFor(() => { Application.DoEvents(); return icons() == before; });
+            }
+        }
+
+        [Fact]
+        public void Tick_WithMoreThanFiveDevicesInTheSettings_IsLogged()
+        {
+            string folder = Path.Combine(home, "Jalrovik", "Remote FAX", "Workspace", "Notifications");
+            Directory.CreateDirectory(folder);
+            new XElement("allDevices", Enumerable.Range(1, 6).Select(i => new XElement("device", new XElement("deviceID", i))))
+                .Save(Path.Combine(folder, "NotificationSettings.xml"));
+
+            using (FaxLog faxLog = new FaxLog())
+                typeof(FaxLog).GetMethod("device1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(faxLog, new object[] { null, EventArgs.Empty });
+            Assert.Contains(log.GetEvents(), e => e.RenderedMessage.StartsWith("EXCEPTION: device1_Tick"));
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
         public String FaxRXEnablednode = "FAXRXEnabled";
 
         //Dynamic List
-        List<String> deviceIds = new List<String>();
+        List<String> deviceIds = new List<String> { "", "", "", "", "" };
 
         //Log
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger("remotefax.log");
@@ -55,8 +55,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
                 initializeStringResources();
                 initializeTimers();
                 initializeNotifyIconWithDummy();
-                // Must come before makeBgWorkersWorkAtFormLoad, which indexes deviceIds[0] to [4];
-                // the list starts empty, and that indexing would throw on it.
+                // Must come before makeBgWorkersWorkAtFormLoad, which polls the slots deviceIds[0] to [4];
+                // until then the list holds five empty slots.
                 setDeviceAssignment();
                 makeBgWorkersWorkAtFormLoad();
             }
@@ -81,9 +81,9 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
         }
 
         /// <summary>
-        /// Makes a new NotifyIcon for every notification and keeps it until the form is disposed, so
-        /// each balloon leaves its own tray icon behind. It is called from the DoWork handlers and
-        /// passes itself to the UI thread, which owns every icon.
+        /// Makes a new NotifyIcon for every notification and disposes it when its balloon is closed or
+        /// clicked (or with the form). It is called from the DoWork handlers and passes itself to the UI
+        /// thread, which owns every icon.
         /// </summary>
         public void triggerNotification(String modelname, String ip, String hostname, String notifType)
         {
@@ -94,6 +94,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
             }
             NotifyIcon notifyIcon = new NotifyIcon();
             components.Add(notifyIcon);
+            notifyIcon.BalloonTipClosed += delegate { notifyIcon.Dispose(); };
+            notifyIcon.BalloonTipClicked += delegate { notifyIcon.Dispose(); };
             notifyIcon.Icon = System.Drawing.SystemIcons.Information;
             notifyIcon.Visible = true;
             notifyIcon.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), String.Format(ResourceService.GetString("notif_messageBalloon"), modelname, ip, hostname) + Environment.NewLine + String.Format(ResourceService.GetString("notif_bodywithdetailsBalloon"), notifType), ToolTipIcon.Info);
@@ -275,8 +277,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
             }
             catch (Exception ex)
             {
-                // The catch block indexes deviceIds as well; if setDeviceAssignment failed, this
-                // index can throw again outside the try.
+                // The catch block indexes deviceIds as well; if setDeviceAssignment failed, the list
+                // keeps its previous five slots.
                 Log.Info("EXCEPTION: device1_Tick for " + deviceIds[0] + ". Interval is " + device1.Interval.ToString() + " at FaxLog.cs (DeviceFaxLogNotifications) ---> " + ex.StackTrace);
             }
         }

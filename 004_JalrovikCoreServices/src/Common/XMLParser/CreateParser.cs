@@ -50,7 +50,7 @@ namespace Jalrovik.CoreServices.Common.XMLParser
         /// </summary>
         public Hashtable Parse(string url)
         {
-            XmlTextReader parserReader = new XmlTextReader(url);
+            using XmlTextReader parserReader = new XmlTextReader(url);
             // Whitespace-only nodes are skipped, so Characters only receives real text content.
             parserReader.WhitespaceHandling = WhitespaceHandling.None;
             // No resolver, so external DTDs and entities referenced by the file are not fetched.
