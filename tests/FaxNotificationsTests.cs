@@ -78,13 +78,17 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Save_WritesANewFile_UpdatesTheDevicesEntry_AppendsAnotherDevice()
+        public void Save_WritesANewFile_UpdatesTheDevicesEntry_AppendsAnotherDevice_DeletesOne()
         {
             DeviceNotifications dialog = Open(FaxDevices.Wc3Id);
             ChooseBox(dialog, "Sales", "1234");
+            // the controller made from a device id (the launcher's) knows the device supports memory RX
+            CheckBox memoryRX = (CheckBox)dialog.Controls["cbFaxMemRX"];
+            Assert.True(memoryRX.Enabled);
+            memoryRX.Checked = true;
             Assert.Null(Save(dialog));
             Assert.True(dialog.IsDisposed);
-            Assert.Equal(new[] { "test-wc3 True True True 1 Sales 1234 False" }, Entries());
+            Assert.Equal(new[] { "test-wc3 True True True 1 Sales 1234 True" }, Entries());
 
             dialog = Open(FaxDevices.Wc3Id);
             Assert.True(((CheckBox)dialog.Controls["cbPrintOut"]).Checked);
@@ -105,6 +109,19 @@ namespace Program.Tests
                 FaxDevices.Sql("DELETE FROM ACC_DEVICE WHERE DEVICE_ID = 'test-wc3-b'");
             }
             Assert.Equal(new[] { "test-wc3 False False False   1234 False", "test-wc3-b True True True 2 Support  False" }, Entries());
+
+            dialog.DeleteDevice();
+            Assert.Equal(new[] { "test-wc3 False False False   1234 False" }, Entries());
+        }
+
+        [Fact]
+        public void Save_ReportsASettingsFileItCannotRead()
+        {
+            DeviceNotifications dialog = Open(FaxDevices.Wc3Id);
+            File.WriteAllText(Path.Combine(folder, "NotificationSettings.xml"), "");
+            Assert.Equal(ResourceService.GetString("caption_error"), Save(dialog));
+            Assert.False(dialog.IsDisposed);
+            dialog.Close();
         }
 
         [Theory]

@@ -76,6 +76,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
             getFaxBoxDetails();
 
+            getUserLoginDetails();
+
             CheckSupportedFAXTypes();
 
             UpdateControlStates();
@@ -90,8 +92,6 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
             this.BackColor = ColorTranslator.FromHtml("#F2F2F2");
 
-
-            getUserLoginDetails();
 
         } //end main
 
@@ -132,7 +132,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             notifyIcntest.Visible = true;
             notifyIcntest.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), ResourceService.GetString("status_starting_workbench"), ToolTipIcon.Info);
             notifyIcntest.Visible = false;
-            notifyIcntest.Icon.Dispose();
+            notifyIcntest.Dispose();
 
         }
 
@@ -290,6 +290,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                     MessageBox.Show(String.Format(ResourceService.GetString("mes_error_connection"), new object[] { }));
 
                 }
+                else
+                    MessageBox.Show(String.Format(ResourceService.GetString("error_in_operation"), this.Text), ResourceService.GetString("caption_error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 
 

@@ -192,6 +192,10 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             }
             this.eventStopPopulatingThread = new ManualResetEvent(false);
             this.eventPopulatingThreadStopped = new ManualResetEvent(false);
+
+            this.flowCntroller = new FlowController(this.deviceId);
+
+            assignValuesFROMObjectProperties();
         }
 
         public string filename = "NotificationSettings.xml";
@@ -278,6 +282,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
         {
             if (notifForms != null)
                 notifForms.Dispose();
+            this.eventStopPopulatingThread.Close();
+            this.eventPopulatingThreadStopped.Close();
         }
 
 
@@ -403,24 +409,11 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
         }
         public void deleteDevice()
         {
-            XmlWriterSettings settings = new XmlWriterSettings();
-            settings.OmitXmlDeclaration = true;
-            settings.ConformanceLevel = ConformanceLevel.Fragment;
-            settings.CloseOutput = false;
-            MemoryStream memStream = new MemoryStream();
-            XmlTextWriter writer = new XmlTextWriter(path + filename, null);
-            writer.Formatting = Formatting.Indented;
+            XDocument doc = XDocument.Load(path + filename);
 
-            writer.WriteStartElement(devicenode);
-            {
-                writer.WriteElementString(deviceIDnode, DeviceId);
-                writer.WriteElementString(notificationSettingnode, "Alex Example");
-                writer.WriteElementString("publisher", "APress");
-                writer.WriteElementString("price", "44.95");
-            }
-            writer.WriteEndElement();
-            writer.Flush();
-            writer.Dispose();
+            doc.Descendants(devicenode).Where(r => r.Element(deviceIDnode).Value == DeviceId).Remove();
+
+            doc.Save(path + filename);
 
 
         }
@@ -480,10 +473,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                             string SoapApiUrl = boxListWSDL;
 
                     
-                            do
-                            {
-                                this._userToken = loginController.Login(false).UserToken;
-                            } while (_userToken == null);
+                            this._userToken = loginController.Login(false).UserToken;
 
 
                             _docBoxControllerWC3_.UserToken = this._userToken;
@@ -519,10 +509,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                             catch (Exception exc)
                             {
                                 isErrorBoxList = true;
-                                if (exc.Message.Contains("401") || exc.Message.Contains("400"))
-                                {
-                                    throw exc;
-                                }
+                                throw;
                             }
                             finally
                             {
@@ -823,6 +810,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                     if (this._userToken != null)
                     {
                         loginController.Logout(this._userToken);
+                        this._userToken = null;
+                        resultLogout = true;
                     }
                     break;
                 default:
@@ -1109,7 +1098,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
         public UserLevelType GetCurrentUserAccess(String CurrentUsername, String CurrentPassword)
         {
-            return userLevel = this.docBoxController.GetCurrentUserAccess(userLoginName, userPassword_);
+            return userLevel = this.docBoxController.GetCurrentUserAccess(CurrentUsername, CurrentPassword);
         }
 
 
