@@ -811,6 +811,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                 {
 
                     NotifyIcon notifyIcn = new NotifyIcon();
+                    notifyIcn.BalloonTipClosed += delegate { notifyIcn.Dispose(); };
+                    notifyIcn.BalloonTipClicked += delegate { notifyIcn.Dispose(); };
 
 
                     notifyIcn.Visible = true;
@@ -838,6 +840,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                 if (controller.isThereANewFaxBox())
                 {
                     NotifyIcon notifyIcn = new NotifyIcon();
+                    notifyIcn.BalloonTipClosed += delegate { notifyIcn.Dispose(); };
+                    notifyIcn.BalloonTipClicked += delegate { notifyIcn.Dispose(); };
 
                     //New balloon
 
