@@ -3,6 +3,8 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using Fenvevo.Core.Adaptors;
 using Fenvevo.Core.Services.DbController;
@@ -117,7 +119,7 @@ namespace Program.Tests
 
     /// <summary>
     /// NotificationsController against the device stand-ins: the four detections, the choice of the
-    /// newest box document, the SNMP start time.
+    /// newest box document and job log entry, the fax box file of several devices, the SNMP start time.
     /// </summary>
     [Collection("FaxDevices")]
     public class NotificationsTests : IDisposable
@@ -170,17 +172,66 @@ namespace Program.Tests
         public void DetectsOnlyAFaxAddedAfterTheBaseline(bool wc2, string detection)
         {
             string deviceId = wc2 ? FaxDevices.Wc2Id : FaxDevices.Wc3Id;
+            StandIn device = wc2 ? devices.Wc2 : devices.Wc3;
+            int start = device.Output.Length;
             WriteSettings(deviceId, wc2 ? "2468" : "1234");
 
             Assert.False(Detect(deviceId, detection));
             Assert.False(Detect(deviceId, detection));
-            FaxDevices.AddEntry((wc2 ? devices.Wc2 : devices.Wc3).DeviceFile, detection);
+            FaxDevices.AddEntry(device.DeviceFile, detection);
             Assert.True(Detect(deviceId, detection));
+
+            // Each device session a detection opens is closed again.
+            Func<string, int> count = request => Regex.Matches(device.Output.Substring(start), request + ": OK").Count;
+            SpinWait.SpinUntil(() => count("loginRequest") == count("logoutRequest"), 5000);
+            Assert.Equal(count("loginRequest"), count("logoutRequest"));
         }
 
         /// <summary>
-        /// The stored baseline key names the chosen document: the newest, the last of equal dates;
-        /// the memory RX box first resets the first document's date, so it never wins over a later one.
+        /// The print job log read through SOAP: a new fax entry listed after the older ones is found,
+        /// and its start time is kept as the device reported it.
+        /// </summary>
+        [Fact]
+        public void WsdlJobLogTakesTheNewestFaxEntryWhereverItIsListed()
+        {
+            WriteSettings(FaxDevices.Wc3Id, "1234");
+            Assert.False(Detect(FaxDevices.Wc3Id, "printlogwsdl"));
+            FaxDevices.AddEntry(devices.Wc3.DeviceFile, "printlogwsdl");
+            XDocument device = XDocument.Load(devices.Wc3.DeviceFile);
+            XElement job = device.Root.Element("printJobLog").Elements("job").First();
+            job.Remove();
+            device.Root.Element("printJobLog").Add(job);
+            device.Save(devices.Wc3.DeviceFile);
+
+            Assert.True(Detect(FaxDevices.Wc3Id, "printlogwsdl"));
+            string stored = XDocument.Load(Path.Combine(folder, "PrintLogsNotifications.xml")).Descendants("printLogFaxEntryTime").Single().Value;
+            Assert.Equal(DateTime.Parse((string)job.Attribute("start")), DateTime.Parse(stored));
+        }
+
+        /// <summary>
+        /// A box name that another device's entry in the fax box file already uses is a new entry
+        /// for this device, and its next new document is found.
+        /// </summary>
+        [Fact]
+        public void FaxBoxNameOfAnotherDeviceStartsAnEntryOfItsOwn()
+        {
+            WriteSettings("no-device", "");
+            new XElement("AllFaxBoxLogs",
+                new XElement("faxBoxFaxEntry", new XElement("faxBoxDeviceID", "other"), new XElement("FAXboxName", "box1"), new XElement("faxBoxFaxKey", "a"), new XElement("faxBoxFaxEntryTime", "2024/3/1/9/0/0")),
+                new XElement("faxBoxFaxEntry", new XElement("faxBoxDeviceID", "no-device"), new XElement("FAXboxName", "box0"), new XElement("faxBoxFaxKey", "b"), new XElement("faxBoxFaxEntryTime", "2024/3/1/9/0/0")))
+                .Save(Path.Combine(folder, "FaxBoxNotifications.xml"));
+            NotificationsController controller = Controller("no-device", "faxbox");
+            controller.dev_id = "no-device";
+            DocumentListValue list = new DocumentListValue();
+            list.Documents.Add(new DocumentValue("c", "2024/3/2/9/0/0", 100));
+
+            Assert.False(controller.saveLatestFAXBOXDocstoXML(list));
+            list.Documents.Add(new DocumentValue("d", "2024/3/3/9/0/0", 100));
+            Assert.True(controller.saveLatestFAXBOXDocstoXML(list));
+        }
+
+        /// <summary>
+        /// The stored baseline key names the chosen document: the newest, the last of equal dates.
         /// </summary>
         [Theory]
         [InlineData(false, "a:2024/3/1/9/0/0 b:2024/3/5/9/0/0 c:2024/3/2/9/0/0", "b")]
@@ -188,7 +239,7 @@ namespace Program.Tests
         [InlineData(false, "a:2024/3/9/9/0/0 b:2024/3/1/9/0/0", "a")]
         [InlineData(true, "a:2024/3/1/9/0/0 b:2024/3/5/9/0/0 c:2024/3/2/9/0/0", "b")]
         [InlineData(true, "a:2024/3/5/9/0/0 b:2024/3/5/9/0/0", "b")]
-        [InlineData(true, "a:2024/3/9/9/0/0 b:2024/3/1/9/0/0", "b")]
+        [InlineData(true, "a:2024/3/9/9/0/0 b:2024/3/1/9/0/0", "a")]
         public void BaselineKeepsTheNewestDocument(bool faxRx, string documents, string expected)
         {
             WriteSettings("no-device", "");

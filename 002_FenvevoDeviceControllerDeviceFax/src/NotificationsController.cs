@@ -641,6 +641,17 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 Log.Error("Exception on getFAXBOXDocList(BoxKind boxKind, string boxNumber, string boxPassword) for device " + realModelName + "--->" + ipAddress + "----->" + ex.ToString());
                 throw;
             }
+            finally
+            {
+                // Ends the sessions this poll opened on a WC3 device: the last login of the
+                // enumeration loop and the document box session of LoginDocBox.
+                logout();
+
+                if (docBoxController != null)
+                {
+                    docBoxController.logout();
+                }
+            }
 
             return faxBOXList;
         }
@@ -827,6 +838,14 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                                 } while (response.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_READY);
 
+                                // A failed enumeration is reported as in getFAXBOXDocList.
+                                if (response.result == DocumentBoxInformation.RESULT_CODE_TYPE.FAILED)
+                                {
+                                    XmlDocument xmlDocument = new XmlDocument();
+                                    xmlDocument.LoadXml("<error><Body><Fault><faultcode></faultcode><detail><mfp><errorcode>5</errorcode><errormsg></errormsg></mfp></detail></Fault></Body></error>");
+                                    throw new SoapClientException(xmlDocument);
+                                }
+
                                 DocumentBoxInformation.get_confirmationbox_document_informationRequest req = new DocumentBoxInformation.get_confirmationbox_document_informationRequest();
                                 req.enumeration = response.enumeration;
 
@@ -882,6 +901,17 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 Log.Error("Exception on getFAXRXDocList(BoxKind boxKind, string boxNumber, string boxPassword) for device " + realModelName + "--->" + ipAddress + "----->" + ex.ToString());
                 throw;
             }
+            finally
+            {
+                // Ends the sessions this poll opened on a WC3 device: the last login of the
+                // enumeration loop and the document box session of LoginDocBox.
+                logout();
+
+                if (docBoxController != null)
+                {
+                    docBoxController.logout();
+                }
+            }
 
             return documentListValue;
         }
@@ -897,10 +927,10 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
             first = faxRXDOCS.Documents.First();
 
-            // This replaces the first document's date with the earliest possible date, so any
-            // named document later in the list will win the comparison below. It changes the
-            // document held in the caller's list.
-            first.DocumentCreated = GetMinDateDocBox();
+            // The scan starts from a copy of the first document dated at the earliest possible
+            // date, so any named document wins the comparison below, the first one included, and
+            // the documents in the caller's list keep their dates.
+            first = new DocumentValue(first.DocumentName, GetMinDateDocBox(), first.DocumentSize);
 
             foreach (DocumentValue item in faxRXDOCS.Documents)
             {
@@ -919,7 +949,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
             }
 
             // After the scan, first holds the newest document. If no document has a name, the
-            // first document is kept, and its date was reset above.
+            // copy of the first document is kept, with the earliest date.
             max = first;
 
             try
@@ -1149,7 +1179,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 if (listResponse.job_log != null)
                 {
                     // Polls without a delay while the device reports NOT_READY, then keeps reading
-                    // while it reports OK.
+                    // while it reports OK, keeping each page read.
                     while (listResponse.result == LogInformation.RESULT_CODE_TYPE.NOT_READY)
                     {
                         listResponse = service.get_print_job_log_list(listRequest);
@@ -1157,24 +1187,24 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                     while (listResponse.result == LogInformation.RESULT_CODE_TYPE.OK)
                     {
+                        iPrintJobLogEntry = iPrintJobLogEntry.Union(listResponse.job_log);
                         listResponse = service.get_print_job_log_list(listRequest);
                     }
 
-                    // Returns the last page joined with the first page through Union, which also
-                    // drops duplicate references. If the final result is anything other than
+                    // Returns the last page joined with the pages before it through Union, which
+                    // also drops duplicate references. If the final result is anything other than
                     // NO_MORE_DATA, the method returns null.
                     if (listResponse.result == LogInformation.RESULT_CODE_TYPE.NO_MORE_DATA)
                     {
                         result = listResponse.job_log.Union(iPrintJobLogEntry);
                     }
-
-                    // The enumeration is released only when the first page had entries.
-                    destroy_print_job_log_enumerationRequest deleteRequest = new destroy_print_job_log_enumerationRequest();
-                    deleteRequest.enumeration = createPrintResponse.enumeration;
-
-                    service.destroy_print_job_log_enumeration(deleteRequest);
-
                 }
+
+                // Releases the enumeration, whether or not the first page had entries.
+                destroy_print_job_log_enumerationRequest deleteRequest = new destroy_print_job_log_enumerationRequest();
+                deleteRequest.enumeration = createPrintResponse.enumeration;
+
+                service.destroy_print_job_log_enumeration(deleteRequest);
             }
             catch (Exception ex)
             {
@@ -1215,9 +1245,9 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
             // checked above.
             first = max = jobEntries.First();
 
-            // first and max refer to the same entry, so this one call resets that entry's start
-            // time. It also changes the job log list held by the caller.
-            first.common.start_time = max.common.start_time = GetMinDate(first.common.start_time);
+            // The scan starts from an entry of its own at the earliest start time, so any fax entry
+            // wins over it and the entries in the caller's list keep their start times.
+            first = new PRINT_JOB_LOG_ENTRY() { common = new JOB_LOG_COMMON_ENTRY() { start_time = GetMinDate(new DATE_TIME_ENTRY()) } };
 
             foreach (PRINT_JOB_LOG_ENTRY item in jobEntries)
             {
@@ -1242,6 +1272,10 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                     }
                 }
             }
+
+            // After the scan, first holds the newest fax entry, whatever the else branch assigned
+            // to max along the way.
+            max = first;
 
             try
             {
@@ -1604,7 +1638,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         {
             if (XDocument.Load(path + faxboxFileName)
                 .Descendants(subNode)
-                .Where(c => c.Element(faxboxUsernode).Value == newboxuser)
+                .Where(c => c.Element(faxboxUsernode).Value == newboxuser && c.Element(faxBoxDeviceIDnode).Value == dev_id)
                 .ToList<XElement>()
                 .Count > 0)
             {
@@ -1746,13 +1780,14 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         }
 
         /// <summary>
-        /// Overwrites the fields of the entry that is passed in with fixed values and returns the
-        /// same entry. The caller's entry is therefore changed as well.
+        /// Overwrites the fields of the entry that is passed in with the earliest time in the
+        /// device's form, which GetDate reads as 1 January 1900 01:00:00, and returns the same
+        /// entry. The caller's entry is therefore changed as well.
         /// </summary>
         public DATE_TIME_ENTRY GetMinDate(DATE_TIME_ENTRY date)
         {
-            date.year = 1900;
-            date.month = 1;
+            date.year = 0;
+            date.month = 0;
             date.day = 1;
             date.hour = 1;
             date.minute = 0;
