@@ -513,12 +513,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                                 docBoxController = Controllers.DocumentBoxController.DocumentBoxController.GetController(modelName, (AdaptorParams)connectionInfo_.GetAdaptorParams(), false);
                                 _docBoxControllerWC3_ = new DocumentBoxControllerWC3();
 
-                                // Repeats the login until it returns a token. There is no limit or
-                                // delay between attempts.
-                                do
-                                {
-                                    _userToken = loginController.Login(false).UserToken;
-                                } while (_userToken == null);
+                                _userToken = loginController.Login(false).UserToken;
 
                                 _docBoxControllerWC3_.UserToken = _userToken;
                                 _docBoxControllerWC3_.setTempPath(tempPath + @"\");
@@ -801,10 +796,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                             {
                                 docBoxController = Controllers.DocumentBoxController.DocumentBoxController.GetController(modelName, (AdaptorParams)connectionInfo_.GetAdaptorParams(), false);
                                 _docBoxControllerWC3_ = new DocumentBoxControllerWC3();
-                                do
-                                {
-                                    _userToken = loginController.Login(false).UserToken;
-                                } while (_userToken == null);
+                                _userToken = loginController.Login(false).UserToken;
 
                                 _docBoxControllerWC3_.UserToken = _userToken;
                                 _docBoxControllerWC3_.setTempPath(tempPath + @"\");
