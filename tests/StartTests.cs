@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Resources;
 using System.Windows.Forms;
+using Fenvevo.Core.Main;
 using Fenvevo.Core.Security.Protection;
 using ICSharpCode.Core;
 using Xunit;
@@ -10,7 +11,7 @@ using Console = Fenvevo.Core.CmdConsole.CmdConsole;
 namespace Program.Tests
 {
     /// <summary>
-    /// The start check (ApplicationAuth with its password prompt) and the /a address check.
+    /// The start check (ApplicationAuth with its password prompt), the driver's host name and the /a address check.
     /// </summary>
     public class StartTests : IDisposable
     {
@@ -58,6 +59,14 @@ namespace Program.Tests
             answer.Start();
             Assert.Equal(expected, ApplicationAuth.Instance.AuthCurrentUser(null));
             answer.Dispose();
+        }
+
+        [Theory]
+        [InlineData("localhost", "127.0.0.1")]
+        [InlineData("no-such-host.invalid", "")]  // e.g. offline: the start goes on without an address
+        public void DriverPortHostName_IsResolvedToItsIPv4Address(string hostName, string address)
+        {
+            Assert.Equal(address, FenvevoMain.convertHostNametoIPAddress(hostName));
         }
 
         [Theory]

@@ -149,26 +149,63 @@ namespace Program.Tests
         }
 
         [Theory]
-        [InlineData("Yes")]
-        [InlineData("No")]
-        public void OpenWorkspace_OlderVersionIsMigratedAfterConsent(string answer)
+        [InlineData("Yes", false)]
+        [InlineData("No", false)]
+        [InlineData("Yes", true)]  // a file in the workspace held open elsewhere: no complete backup, no migration
+        public void OpenWorkspace_OlderVersionIsMigratedAfterConsent(string answer, bool heldFile)
         {
             string ws = MakeWorkspace("old", "28");
             Execute("ALTER TABLE ACC_DEVICE DROP MANAGEMENT_TYPE");
             Execute("ALTER TABLE ACC_DEVICE DROP FAX_SUPPORTED");
             int backups = Directory.GetDirectories(Path.GetTempPath(), "BackupWS*").Length;
 
+            using (heldFile ? File.Open(Path.Combine(ws, "notes.txt"), FileMode.Create, FileAccess.ReadWrite, FileShare.None) : null)
             using (Answer(form => Click(form, answer)))
             {
                 manager.OpenWorkspace(ws);
             }
 
-            bool yes = answer == "Yes";
+            bool yes = answer == "Yes" && !heldFile;
             Assert.Equal(yes, WorkspaceManager.WS_LOADED);
             Assert.Equal(yes ? "29" : "28", Settings(ws).Get("WBVersion"));
             Assert.Equal(yes, HasColumn("MANAGEMENT_TYPE") && HasColumn("FAX_SUPPORTED"));
             Assert.Equal(backups, Directory.GetDirectories(Path.GetTempPath(), "BackupWS*").Length);
             Assert.Equal(yes, File.Exists(Path.Combine(ws, "remotefax.lock")));
+        }
+
+        [Fact]
+        public void NewWorkspace_CopiesATemplateWithNestedFolders()
+        {
+            manager.WorkspaceTemplatePath = Path.Combine(root, "template");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(root, "template", "a", "b")).FullName, "f.txt"), "x");
+            string ws = Directory.CreateDirectory(Path.Combine(root, "new")).FullName;
+            Config.CommandLine = true;  // an error goes to CmdLineError instead of a box
+
+            manager.NewWorkspace(ws, null);
+
+            Assert.Null(manager.CmdLineError);
+            Assert.True(WorkspaceManager.WS_LOADED);
+            Assert.Equal("x", File.ReadAllText(Path.Combine(ws, "a", "b", "f.txt")));
+        }
+
+        [Fact]
+        public void CloseWorkspace_KeepsTheTempDatabaseWhenItCannotBeCopiedBack()
+        {
+            string ws = MakeWorkspace("\u30EF\u30FC\u30AF", "29");  // a wide-character path works on a temp copy
+            Config.WorkspaceDirectory = ws;
+            manager.InitializeWorkspace(ws, false);
+            Assert.True(WorkspaceManager.WS_LOADED);
+            string tempDb = Config.WorkspaceProperty.Get(WorkspaceConst.WS_PREFERENCE_XML_PROP_DB_FULLPATH);
+            Assert.NotEqual(Path.Combine(ws, DbController.DB_NAME), tempDb);
+
+            using (File.Open(Path.Combine(ws, DbController.DB_NAME), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                manager.CloseWorkspace();
+            }
+            WorkspaceManager.WS_LOADED = false;
+
+            Assert.Equal(tempDb, Settings(ws).Get(WorkspaceConst.WS_PREFERENCE_XML_PROP_DB_FULLPATH));
+            File.Delete(tempDb);
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace Fenvevo.Core.Main
             InitLog();
             // May start a second copy from the long path and kill this process, so it runs before
             // the mutex is taken.
-            verifyShortName();
+            verifyShortName(argstr);
             LoggingMngr.SubscribeAuditLogHandler();
             logger.Debug("##### FenvevoMain.Main() start #####");
             InstallFont();
@@ -202,8 +202,9 @@ namespace Fenvevo.Core.Main
                 LaunchPad launchPad = new LaunchPad();
                 launchPad.BeginLaunch(args);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.Error("FenvevoMain.Main()", ex);
             }
 
             try
@@ -241,11 +242,18 @@ namespace Fenvevo.Core.Main
 
         /// <summary>
         /// Returns the first IPv4 address in the lookup result, or an empty string if there is
-        /// none. Dns.GetHostEntry throws when the name cannot be resolved.
+        /// none. A name that cannot be resolved gives an empty lookup result.
         /// </summary>
         public static string convertHostNametoIPAddress(string hostname)
         {
-            IPAddress[] addresses = Dns.GetHostEntry(hostname).AddressList;
+            IPAddress[] addresses = new IPAddress[0];
+            try
+            {
+                addresses = Dns.GetHostEntry(hostname).AddressList;
+            }
+            catch (SocketException)
+            {
+            }
             StringBuilder result = new StringBuilder();
             foreach (IPAddress address in addresses)
             {
@@ -370,9 +378,9 @@ namespace Fenvevo.Core.Main
 
         /// <summary>
         /// When the executable was started through a short 8.3 path, relaunches it from the long
-        /// path and kills this process. The buffer holds 255 characters.
+        /// path with the same arguments and kills this process. The buffer holds 255 characters.
         /// </summary>
-        private static void verifyShortName()
+        private static void verifyShortName(string[] argstr)
         {
             StringBuilder longPath = new StringBuilder(255);
             Assembly entryAssembly = Assembly.GetEntryAssembly();
@@ -382,7 +390,7 @@ namespace Fenvevo.Core.Main
                 if (!longPath.ToString().Equals(entryAssembly.Location))
                 {
                     logger.Debug(string.Format("FenvevoMain.Main() ShortPath convertion: {0} to {1}", Application.ExecutablePath, longPath));
-                    Process.Start(longPath.ToString());
+                    Process.Start(longPath.ToString(), String.Join(" ", Array.ConvertAll(argstr, arg => "\"" + arg + "\"")));
                     LaunchOperation failedOperation = LoggingMngr.GenerateLogOperation(DateTime.Now, Guid.NewGuid(), OperationResult.Failed, ApplicationAuth.Instance.IsLocalPasswordUsed());
                     LoggingMngr.FireAuditLogEvent(ActionType.AddRecord, new object[] { failedOperation });
                     LoggingMngr.UnsubscribeAuditLogHandler();

@@ -401,10 +401,13 @@ namespace Fenvevo.Core.Workspace
             catch (Exception e)
             {
                 logger.Debug("WorkspaceManager.CleanTempDB()", e);
+                // The recorded temp path is kept when the copy-back threw, so the next load
+                // copies the temp database back before reusing it.
+                return;
             }
 
-            // The recorded temp path is cleared even when the copy-back threw, so the next load
-            // makes a fresh temp copy instead of reusing this one.
+            // The recorded temp path is cleared after the copy-back, so the next load makes a
+            // fresh temp copy.
             Configuration.Configuration.WorkspaceProperty.Set<string>(
                 WorkspaceConst.WS_PREFERENCE_XML_PROP_DB_FULLPATH, String.Empty);
             Configuration.Configuration.SaveWorkspace();
@@ -705,16 +708,14 @@ namespace Fenvevo.Core.Workspace
                 string dirName = Path.GetFileName(dirpath);
                 string destDir = Path.Combine(sDesDirFullPath, dirName);
 
-                // Copy sub directories and files
-                this.CopyWholeDirectry(dirpath, destDir, bOverwrite);
-
                 // If directory is not exists, make directory.
                 if (!Directory.Exists(destDir))
                 {
                     Directory.CreateDirectory(destDir);
                 }
 
-                bSuccess = this.CopyWholeDirectry(dirpath, destDir, bOverwrite);
+                // Copy sub directories and files
+                bSuccess &= this.CopyWholeDirectry(dirpath, destDir, bOverwrite);
             }
 
 			// Copy files.
@@ -798,6 +799,13 @@ namespace Fenvevo.Core.Workspace
             logger.DebugFormat("WorkspaceManager.BackupWorkspace(): BackupFolder: {0}", sBackupWSPath);
             logger.DebugFormat("WorkspaceManager.BackupWorkspace(): ended: Backup state: {0}", backupSuccess);
 
+            // An incomplete backup is removed and null returned, so no migration runs without one.
+            if (!backupSuccess)
+            {
+                this.DeleteWholeDirectry(sBackupWSPath, true);
+                return null;
+            }
+
             return sBackupWSPath;
         }
 
@@ -809,7 +817,7 @@ namespace Fenvevo.Core.Workspace
 
             logger.DebugFormat("WorkspaceManager.RestoreWorkspace(): ended: Restore state: {0}", restoreSuccess);
 
-            return true;
+            return restoreSuccess;
         }
 
         private string CreateTempDB(string sDBFullPath)
@@ -1697,8 +1705,13 @@ namespace Fenvevo.Core.Workspace
                 else
                 {
                     // Otherwise a fresh copy is made in the user's temp folder. CreateTempDB
-                    // returns null when the copy throws.
+                    // returns null when the copy throws, and the load fails.
                     sDBFullPath = this.CreateTempDB(sDBFullPath);
+                    if (sDBFullPath == null)
+                    {
+                        UnlockWorkspace();
+                        return false;
+                    }
                 }
 
                 // Only version 29 databases get the column check, and here it runs on the database
@@ -2004,6 +2017,12 @@ namespace Fenvevo.Core.Workspace
                 // FileShare.None, would block copying. The workspace is locked again before
                 // migration starts.
                 string sBackupWSPath = this.BackupWorkspace(Configuration.Configuration.WorkspaceDirectory);
+                if (sBackupWSPath == null)
+                {
+                    // Without a complete backup the workspace is closed unchanged.
+                    this.CloseWorkspace();
+                    return MIGRATION_FAILED;
+                }
 
                 this.LockWorkspace();
                 Fenvevo.Core.Workspace.Migration.MigrateWorkspace MigrateWs = new MigrateWorkspace();
@@ -2015,12 +2034,14 @@ namespace Fenvevo.Core.Workspace
                 else
                 {
                     // On failure the workspace is closed, emptied with the folder kept, and
-                    // refilled from the backup. Then the backup is removed and MIGRATION_FAILED
-                    // makes LoadWorkspace fail.
+                    // refilled from the backup. Then the backup is removed, unless the refill
+                    // failed, and MIGRATION_FAILED makes LoadWorkspace fail.
                     this.CloseWorkspace();
                     this.DeleteWholeDirectry(Configuration.Configuration.WorkspaceDirectory, false);
-                    this.RestoreWorkspace(Configuration.Configuration.WorkspaceDirectory, sBackupWSPath);
-                    this.DeleteWholeDirectry(sBackupWSPath, true);
+                    if (this.RestoreWorkspace(Configuration.Configuration.WorkspaceDirectory, sBackupWSPath))
+                    {
+                        this.DeleteWholeDirectry(sBackupWSPath, true);
+                    }
 
                     return MIGRATION_FAILED;
                 }          

@@ -103,7 +103,7 @@ namespace Fenvevo.Core.Services.Splash
                 }
                 this.labelRemoteFAX.Location = new System.Drawing.Point(6, 107);
             }
-            if (labelRemoteFAX.Width > pnlPicture.Width - 285)
+            else if (labelRemoteFAX.Width > pnlPicture.Width - 285)
             {
                 this.lblVersion1.Location = new System.Drawing.Point(17, 197);
                 this.labelRemoteFAX.Font = new System.Drawing.Font("Noto Sans", labelRemoteFAX.Font.Size - 7);
