@@ -1265,8 +1265,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 }
             }
 
-            // After the scan, first holds the newest fax entry, whatever the else branch assigned
-            // to max along the way.
+            // After the scan, first holds the newest fax entry (with none, the entry of its own at
+            // the earliest start time), whatever the else branch assigned to max along the way.
             max = first;
 
             try
