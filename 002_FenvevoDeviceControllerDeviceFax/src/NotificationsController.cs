@@ -581,23 +581,28 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                                 // NOT_ENOUGH_SPACE is retried every 300 ms until the device
                                 // returns a different result.
-                                do
+                                try
                                 {
-                                    res = _docBoxControllerWC3_.get_document_information(req);
-
-                                    if (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE)
+                                    do
                                     {
-                                        System.Threading.Thread.Sleep(300);
-                                    }
+                                        res = _docBoxControllerWC3_.get_document_information(req);
 
-                                } while (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE);
+                                        if (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE)
+                                        {
+                                            System.Threading.Thread.Sleep(300);
+                                        }
 
-                                // Releases the enumeration on the device once the document list
-                                // has been read.
-                                DocumentBoxInformation.destroy_document_enumerationRequest req_;
-                                req_ = new DocumentBoxInformation.destroy_document_enumerationRequest();
-                                req_.enumeration = response.enumeration;
-                                _docBoxControllerWC3_.destroy_document_enumeration(req_);
+                                    } while (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE);
+                                }
+                                finally
+                                {
+                                    // Releases the enumeration on the device once the document list
+                                    // has been read or reading it failed.
+                                    DocumentBoxInformation.destroy_document_enumerationRequest req_;
+                                    req_ = new DocumentBoxInformation.destroy_document_enumerationRequest();
+                                    req_.enumeration = response.enumeration;
+                                    _docBoxControllerWC3_.destroy_document_enumeration(req_);
+                                }
 
                                 if (res.document_information != null)
                                 {
@@ -843,21 +848,26 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                                 DocumentBoxInformation.get_confirmationbox_document_informationResponse res;
 
-                                do
+                                try
                                 {
-                                    res = _docBoxControllerWC3_.get_confirmationbox_document_information(req);
-
-                                    if (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE)
+                                    do
                                     {
-                                        System.Threading.Thread.Sleep(300);
-                                    }
+                                        res = _docBoxControllerWC3_.get_confirmationbox_document_information(req);
 
-                                } while (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE);
+                                        if (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE)
+                                        {
+                                            System.Threading.Thread.Sleep(300);
+                                        }
 
-                                DocumentBoxInformation.destroy_confirmationbox_document_enumerationRequest req_;
-                                req_ = new DocumentBoxInformation.destroy_confirmationbox_document_enumerationRequest();
-                                req_.enumeration = response.enumeration;
-                                _docBoxControllerWC3_.destroy_confirmationbox_document_enumeration(req_);
+                                    } while (res.result == DocumentBoxInformation.RESULT_CODE_TYPE.NOT_ENOUGH_SPACE);
+                                }
+                                finally
+                                {
+                                    DocumentBoxInformation.destroy_confirmationbox_document_enumerationRequest req_;
+                                    req_ = new DocumentBoxInformation.destroy_confirmationbox_document_enumerationRequest();
+                                    req_.enumeration = response.enumeration;
+                                    _docBoxControllerWC3_.destroy_confirmationbox_document_enumeration(req_);
+                                }
 
                                 if (res.document_information != null)
                                 {
