@@ -1174,39 +1174,44 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 get_print_job_log_listRequest listRequest = new get_print_job_log_listRequest();
                 listRequest.enumeration = createPrintResponse.enumeration;
 
-                get_print_job_log_listResponse listResponse = service.get_print_job_log_list(listRequest);
-
-                iPrintJobLogEntry = listResponse.job_log;
-
-                if (listResponse.job_log != null)
+                try
                 {
-                    // Polls without a delay while the device reports NOT_READY, then keeps reading
-                    // while it reports OK, keeping each page read.
-                    while (listResponse.result == LogInformation.RESULT_CODE_TYPE.NOT_READY)
-                    {
-                        listResponse = service.get_print_job_log_list(listRequest);
-                    }
+                    get_print_job_log_listResponse listResponse = service.get_print_job_log_list(listRequest);
 
-                    while (listResponse.result == LogInformation.RESULT_CODE_TYPE.OK)
-                    {
-                        iPrintJobLogEntry = iPrintJobLogEntry.Union(listResponse.job_log);
-                        listResponse = service.get_print_job_log_list(listRequest);
-                    }
+                    iPrintJobLogEntry = listResponse.job_log;
 
-                    // Returns the last page joined with the pages before it through Union, which
-                    // also drops duplicate references. If the final result is anything other than
-                    // NO_MORE_DATA, the method returns null.
-                    if (listResponse.result == LogInformation.RESULT_CODE_TYPE.NO_MORE_DATA)
+                    if (listResponse.job_log != null)
                     {
-                        result = listResponse.job_log.Union(iPrintJobLogEntry);
+                        // Polls without a delay while the device reports NOT_READY, then keeps reading
+                        // while it reports OK, keeping each page read.
+                        while (listResponse.result == LogInformation.RESULT_CODE_TYPE.NOT_READY)
+                        {
+                            listResponse = service.get_print_job_log_list(listRequest);
+                        }
+
+                        while (listResponse.result == LogInformation.RESULT_CODE_TYPE.OK)
+                        {
+                            iPrintJobLogEntry = iPrintJobLogEntry.Union(listResponse.job_log);
+                            listResponse = service.get_print_job_log_list(listRequest);
+                        }
+
+                        // Returns the last page joined with the pages before it through Union, which
+                        // also drops duplicate references. If the final result is anything other than
+                        // NO_MORE_DATA, the method returns null.
+                        if (listResponse.result == LogInformation.RESULT_CODE_TYPE.NO_MORE_DATA)
+                        {
+                            result = listResponse.job_log.Union(iPrintJobLogEntry);
+                        }
                     }
                 }
+                finally
+                {
+                    // Releases the enumeration, whether or not the first page had entries or a read failed.
+                    destroy_print_job_log_enumerationRequest deleteRequest = new destroy_print_job_log_enumerationRequest();
+                    deleteRequest.enumeration = createPrintResponse.enumeration;
 
-                // Releases the enumeration, whether or not the first page had entries.
-                destroy_print_job_log_enumerationRequest deleteRequest = new destroy_print_job_log_enumerationRequest();
-                deleteRequest.enumeration = createPrintResponse.enumeration;
-
-                service.destroy_print_job_log_enumeration(deleteRequest);
+                    service.destroy_print_job_log_enumeration(deleteRequest);
+                }
             }
             catch (Exception ex)
             {
