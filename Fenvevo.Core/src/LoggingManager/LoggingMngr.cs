@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Resources;
-using Fenvevo.Core.LoggingManager.Resuorces;
+using Fenvevo.Core.LoggingManager.Resources;
 using log4net;
 
 namespace Fenvevo.Core.LoggingManager

@@ -4,7 +4,7 @@ using ICSharpCode.Core;
 using Fenvevo.Core.Extension;
 using log4net;
 using System.Resources;
-using Fenvevo.Core.LoggingManager.Resuorces;
+using Fenvevo.Core.LoggingManager.Resources;
 
 namespace Fenvevo.Core.LoggingManager
 {

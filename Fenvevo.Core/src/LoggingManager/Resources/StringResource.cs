@@ -1,4 +1,4 @@
-namespace Fenvevo.Core.LoggingManager.Resuorces
+namespace Fenvevo.Core.LoggingManager.Resources
 {
     /// <summary>
     /// String table of the logging module (StringResource.resx), registered with ResourceService
