@@ -162,13 +162,13 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
                 // != "" checks.
                 IEnumerable<String> devices = from e in XDocument.Load(path + filename).Descendants(allDevicesnode).Elements()
                                               select (String)e.Element(deviceIDnode);
-                int x = 0;
+                int index = 0;
                 foreach (String d in devices)
                 {
                     // More than five device entries make this throw ArgumentOutOfRangeException,
                     // which the callers catch and log.
-                    returnlist[x] = d;
-                    x++;
+                    returnlist[index] = d;
+                    index++;
                 }
 
             }
@@ -179,14 +179,14 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
 
         public List<String> assignPlaceholder()
         {
-            List<String> templist = new List<string>();
+            List<String> placeholders = new List<string>();
 
             for (int i = 0; i < 5 ; i++)
             {
-                templist.Add("");
+                placeholders.Add("");
             }
 
-            return templist;
+            return placeholders;
         }
 
         /// <summary>

@@ -51,9 +51,9 @@ namespace Fenvevo.Device.Applications.DeviceFaxLogNotifications
         /// </summary>
         public void Start(Dictionary<string, string[]> args)
         {
-            FaxLog fl = new FaxLog();
-            fl.Show();
-            System.Windows.Forms.Application.ApplicationExit += delegate { if (!fl.InvokeRequired) fl.Dispose(); };
+            FaxLog faxLog = new FaxLog();
+            faxLog.Show();
+            System.Windows.Forms.Application.ApplicationExit += delegate { if (!faxLog.InvokeRequired) faxLog.Dispose(); };
         }
 
     }

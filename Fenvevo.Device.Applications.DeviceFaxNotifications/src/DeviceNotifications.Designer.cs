@@ -126,13 +126,13 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
         public void initializeNotifyIconWithDummy()
         {
-            NotifyIcon notifyIcntest = new NotifyIcon();
+            NotifyIcon notifyIcon = new NotifyIcon();
 
-            notifyIcntest.Icon = SystemIcons.Information;
-            notifyIcntest.Visible = true;
-            notifyIcntest.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), ResourceService.GetString("status_starting_workbench"), ToolTipIcon.Info);
-            notifyIcntest.Visible = false;
-            notifyIcntest.Dispose();
+            notifyIcon.Icon = SystemIcons.Information;
+            notifyIcon.Visible = true;
+            notifyIcon.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), ResourceService.GetString("status_starting_workbench"), ToolTipIcon.Info);
+            notifyIcon.Visible = false;
+            notifyIcon.Dispose();
 
         }
 
@@ -285,7 +285,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             }
             catch (Exception ex)
             {
-                if (ex.InnerException != null && ex.InnerException.Message.ToString().Contains("Unable to connect to the remote server"))
+                if (ex.InnerException != null && ex.InnerException.Message.Contains("Unable to connect to the remote server"))
                 {
                     MessageBox.Show(String.Format(ResourceService.GetString("mes_error_connection"), new object[] { }));
 
@@ -309,7 +309,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                     Dictionary<string, string> dictionary = controller.readFromXML();
 
                     //boolean value result
-                    getNotificationSetting(Boolean.Parse(dictionary[controller.notificationSettingnode]));
+                    setNotificationSetting(Boolean.Parse(dictionary[controller.notificationSettingnode]));
 
                     //boolean true/false check
                     cbPrintOut.Checked = Boolean.Parse(dictionary[controller.printOutEnablednode]);
@@ -369,7 +369,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             }
         }
 
-        public void getNotificationSetting(bool result)
+        public void setNotificationSetting(bool result)
         {
 
             if (result)
@@ -383,7 +383,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
             }
 
-        } //end getNotificationSetting method
+        } //end setNotificationSetting method
 
 
 
@@ -460,25 +460,25 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
         private void cbBoxName_DropDownClosed(object sender, EventArgs e)
         {
-            toolTip1.Hide((IWin32Window)cbBoxName);
+            toolTip1.Hide(cbBoxName);
 
         }
 
 
         private void cbBoxName_MouseLeave(object sender, EventArgs e)
         {
-            toolTip1.Hide((IWin32Window)cbBoxName);
+            toolTip1.Hide(cbBoxName);
 
         }
 
         private void DeviceNotifications_Click(object sender, EventArgs e)
         {
-            toolTip1.Hide((IWin32Window)cbBoxName);
+            toolTip1.Hide(cbBoxName);
         }
 
         private void DeviceNotifications_Leave(object sender, EventArgs e)
         {
-            toolTip1.Hide((IWin32Window)cbBoxName);
+            toolTip1.Hide(cbBoxName);
         }
 
 
@@ -686,9 +686,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
         {
 
             String targetModelName = DeviceInfoMemoryDB.GetCorrectModelName(controller.DeviceId);
-            bool isSupported = DocumentBoxController.CheckSupportedModel(targetModelName);
 
-            return isSupported;
+            return DocumentBoxController.CheckSupportedModel(targetModelName);
         }
 
 
@@ -805,9 +804,9 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
         {
             try
             {
-                NotificationsController controller = new NotificationsController(this.controller.DeviceId);
+                NotificationsController notificationsController = new NotificationsController(this.controller.DeviceId);
 
-                if (!controller.isThereANewPrintLogSNMP())
+                if (!notificationsController.isThereANewPrintLogSNMP())
                 {
 
                     NotifyIcon notifyIcn = new NotifyIcon();
@@ -817,7 +816,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
                     notifyIcn.Visible = true;
                     notifyIcn.Icon = SystemIcons.Information;
-                    notifyIcn.ShowBalloonTip(10000, ResourceService.GetString("titleBalloon"), String.Format(ResourceService.GetString("notif_messageBalloon"), controller.realModelName, controller.ipAddress, controller.hostname) + Environment.NewLine + String.Format(ResourceService.GetString("notif_bodywithdetailsBalloon"), ResourceService.GetString("printout_str")), ToolTipIcon.Info);
+                    notifyIcn.ShowBalloonTip(10000, ResourceService.GetString("titleBalloon"), String.Format(ResourceService.GetString("notif_messageBalloon"), notificationsController.realModelName, notificationsController.ipAddress, notificationsController.hostname) + Environment.NewLine + String.Format(ResourceService.GetString("notif_bodywithdetailsBalloon"), ResourceService.GetString("printout_str")), ToolTipIcon.Info);
 
 
                 }
@@ -834,10 +833,10 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
         {
             try
             {
-                NotificationsController controller = new NotificationsController(this.controller.DeviceId, "faxbox_str");
+                NotificationsController notificationsController = new NotificationsController(this.controller.DeviceId, "faxbox_str");
 
 
-                if (controller.isThereANewFaxBox())
+                if (notificationsController.isThereANewFaxBox())
                 {
                     NotifyIcon notifyIcn = new NotifyIcon();
                     notifyIcn.BalloonTipClosed += delegate { notifyIcn.Dispose(); };
@@ -847,7 +846,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
                     notifyIcn.Icon = SystemIcons.Information;
                     notifyIcn.Visible = true;
-                    notifyIcn.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), String.Format(ResourceService.GetString("notif_messageBalloon"), controller.realModelName, controller.ipAddress, controller.hostname) + Environment.NewLine + String.Format(ResourceService.GetString("notif_bodywithdetailsBalloon"), ResourceService.GetString("faxbox_str")), ToolTipIcon.Info);
+                    notifyIcn.ShowBalloonTip(5000, ResourceService.GetString("titleBalloon"), String.Format(ResourceService.GetString("notif_messageBalloon"), notificationsController.realModelName, notificationsController.ipAddress, notificationsController.hostname) + Environment.NewLine + String.Format(ResourceService.GetString("notif_bodywithdetailsBalloon"), ResourceService.GetString("faxbox_str")), ToolTipIcon.Info);
 
                 }
 

@@ -66,10 +66,10 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
         public bool isSubAddressEnable = false;
         public bool isFAXMemoryRXSupported = false;
-        private bool isCorrectKmWsdlVerion;
+        private bool isCorrectKmWsdlVersion;
         private bool isDisplayAsThumbnail = false;
         private bool isDisplayAsPreviewPane = false;
-        private FlowController flowCntroller;
+        private FlowController flowController;
 
         private USERTOKEN_ENTRY _userToken = null;
 
@@ -110,7 +110,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             DownloadDoc,
             Refresh
         }
-        public enum Documenttype
+        public enum DocumentType
         {
             DATA_FROM_OTHER,
             DATA_FROM_HOST,
@@ -138,15 +138,15 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             this.eventPopulatingThreadStopped = new ManualResetEvent(false);
 
 
-            this.flowCntroller = new FlowController(this.deviceId);
+            this.flowController = new FlowController(this.deviceId);
 
-            assignValuesFROMObjectProperties();
+            assignValuesFromObjectProperties();
         }
-        public void assignValuesFROMObjectProperties()
+        public void assignValuesFromObjectProperties()
         {
             ListPropertyEntity subAddressEnable = new ListPropertyEntity(-1);
             subAddressEnable.ValuesPropertyId = SUBADDRESS_VALUE;
-            this.flowCntroller.LoadSingleProperty(subAddressEnable);
+            this.flowController.LoadSingleProperty(subAddressEnable);
 
            
 
@@ -163,7 +163,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
            
             ListPropertyEntity faxMemorySupport = new ListPropertyEntity(-1);
             faxMemorySupport.PropertyAccessID = FAXMEMRX_VALUE;
-            this.flowCntroller.LoadSingleProperty(faxMemorySupport);
+            this.flowController.LoadSingleProperty(faxMemorySupport);
             if (faxMemorySupport.Access == PropertyEntity.PropertyAccess.READ_ONLY)
             {
                 this.isFAXMemoryRXSupported = true;
@@ -193,9 +193,9 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             this.eventStopPopulatingThread = new ManualResetEvent(false);
             this.eventPopulatingThreadStopped = new ManualResetEvent(false);
 
-            this.flowCntroller = new FlowController(this.deviceId);
+            this.flowController = new FlowController(this.deviceId);
 
-            assignValuesFROMObjectProperties();
+            assignValuesFromObjectProperties();
         }
 
         public string filename = "NotificationSettings.xml";
@@ -348,9 +348,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
             var item = doc.Descendants(devicenode).Single(r => r.Element(deviceIDnode).Value == DeviceId);
 
-            Dictionary<string, string> dictionary = item.Elements().ToDictionary(x => x.Name.LocalName, x => x.Value);
-
-            return dictionary;
+            return item.Elements().ToDictionary(x => x.Name.LocalName, x => x.Value);
 
 
 
@@ -444,9 +442,9 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                 this.ipAddress = connection.IpAddress;
 
                 UserValue userValue = new UserValue(connection.Login.UserAccessLogin, connection.Login.UserAccessPassword);
-                this.isCorrectKmWsdlVerion = connection.GetAdaptorParams().AdaptorSoapParams.
+                this.isCorrectKmWsdlVersion = connection.GetAdaptorParams().AdaptorSoapParams.
                     CheckSystemVersion(SoapParams.FeatureList.CONFIRMATION_BOX);
-                String boxListWSDL = this.getHostName(this.ipAddress, deviceGeneration);
+                String boxListWSDL = this.getBoxServiceUrl(this.ipAddress, deviceGeneration);
 
                 //for widecel 2 soap main login
                
@@ -470,7 +468,6 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
                             docBoxController = DocumentBoxController.GetController(this.modelName, connection.GetAdaptorParams(), false);
                             _docBoxControllerWC3_ = new DocumentBoxControllerWC3();
-                            string SoapApiUrl = boxListWSDL;
 
                     
                             this._userToken = loginController.Login(false).UserToken;
@@ -478,19 +475,19 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
                             _docBoxControllerWC3_.UserToken = this._userToken;
                             _docBoxControllerWC3_.setTempPath(this.tempPath + "\\");
-                            _docBoxControllerWC3_.SetServer(SoapApiUrl);
+                            _docBoxControllerWC3_.SetServer(boxListWSDL);
                             Login(userValue.UserLogin, userValue.UserPassword, connection.Login.AuthenticateMode);
 
 
-                            create_box_enumerationRequest box_enumn_req = new create_box_enumerationRequest();
-                            create_box_enumerationResponse box_enumn_res = new create_box_enumerationResponse();
+                            create_box_enumerationRequest box_enum_req = new create_box_enumerationRequest();
+                            create_box_enumerationResponse box_enum_res = new create_box_enumerationResponse();
                             get_box_informationRequest box_info_req = new get_box_informationRequest();
                             get_box_informationResponse box_info_res;
                             destroy_box_enumerationRequest box_destroy_req = new destroy_box_enumerationRequest();
 
-                            box_enumn_req.type = BOX_TYPE.FAX;
+                            box_enum_req.type = BOX_TYPE.FAX;
 
-                            box_enumn_req.range = 0;
+                            box_enum_req.range = 0;
 
                             bool isErrorBoxList = false;
 
@@ -499,12 +496,12 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
                                 do
                                 {
-                                    box_enumn_res = this._docBoxControllerWC3_.create_box_enumeration(box_enumn_req);
-                                    if (box_enumn_res.result == RESULT_CODE_TYPE.GENERATE_NEW_INFO)
+                                    box_enum_res = this._docBoxControllerWC3_.create_box_enumeration(box_enum_req);
+                                    if (box_enum_res.result == RESULT_CODE_TYPE.GENERATE_NEW_INFO)
                                     {
                                         Thread.Sleep(TimeSpan.FromSeconds(5));
                                     }
-                                } while (box_enumn_res.result == RESULT_CODE_TYPE.GENERATE_NEW_INFO);
+                                } while (box_enum_res.result == RESULT_CODE_TYPE.GENERATE_NEW_INFO);
                             }
                             catch (Exception exc)
                             {
@@ -515,7 +512,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                             {
                                 if (!isErrorBoxList)
                                 {
-                                    box_info_req.enumeration = box_enumn_res.enumeration;
+                                    box_info_req.enumeration = box_enum_res.enumeration;
                                     do
                                     {
                                         box_info_res = this._docBoxControllerWC3_.get_box_information(box_info_req);
@@ -525,7 +522,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                                         }
                                     } while (box_info_res.result == RESULT_CODE_TYPE.REFFERENCE_LATER);
 
-                                    box_destroy_req.enumeration = box_enumn_res.enumeration;
+                                    box_destroy_req.enumeration = box_enum_res.enumeration;
                                     this._docBoxControllerWC3_.destroy_box_enumeration(box_destroy_req);
 
                                     boxListValues = new BoxListValue(box_info_res);
@@ -570,7 +567,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                 this.ipAddress = connection.IpAddress;
 
                 UserValue userValue = new UserValue(connection.Login.UserAccessLogin, connection.Login.UserAccessPassword);
-                this.isCorrectKmWsdlVerion = connection.GetAdaptorParams().AdaptorSoapParams.
+                this.isCorrectKmWsdlVersion = connection.GetAdaptorParams().AdaptorSoapParams.
                     CheckSystemVersion(SoapParams.FeatureList.CONFIRMATION_BOX);
                 String boxListWSDL = "http://" + ipAddress + ":9090/ws/km-wsdl/setting/box_information";
 
@@ -699,7 +696,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
                 this.ipAddress = connection.IpAddress;
 
                 UserValue userValue = new UserValue(connection.Login.UserAccessLogin, connection.Login.UserAccessPassword);
-                this.isCorrectKmWsdlVerion = connection.GetAdaptorParams().AdaptorSoapParams.
+                this.isCorrectKmWsdlVersion = connection.GetAdaptorParams().AdaptorSoapParams.
                     CheckSystemVersion(SoapParams.FeatureList.CONFIRMATION_BOX);
                 String boxListWSDL = "http://" + ipAddress + ":9090/ws/km-wsdl/setting/box_information";
 
@@ -864,8 +861,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
 
         public UserLevelType GetUserLevel()
         {
-            UserLevelType retValue = UserLevelType.GeneralUser;
-            return retValue;
+            return UserLevelType.GeneralUser;
         }
 
 
@@ -889,8 +885,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             try
             {
 
-                SoapParams tempSoapParams = connection_.getSoapParams();
-                if (tempSoapParams.IsUseSSL)
+                SoapParams soapParams = connection_.getSoapParams();
+                if (soapParams.IsUseSSL)
                 {
                     this.docBoxController.setServerSsl(this.modelName, this.ipAddress);
                     isSSL = true;
@@ -1022,7 +1018,7 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             return properties;
         }
         /// <param name="ipAddress">IPv4 or IPv6</param>
-        public string getHostName(string ipAddress, string devgen)
+        public string getBoxServiceUrl(string ipAddress, string devgen)
         {
             string ipString = string.Empty;
             string returnstr = "https://" + ipAddress + ":9091/ws/km-wsdl/setting/box_information";
@@ -1069,15 +1065,15 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             if (string.IsNullOrEmpty(route) || !route.All(char.IsLetterOrDigit))
                 return;
 
-            Process npcapInstall = new Process();
-            npcapInstall.StartInfo.CreateNoWindow = true;
-            npcapInstall.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            npcapInstall.StartInfo.FileName = "ipv6";
-            npcapInstall.StartInfo.Arguments = "rtu fe80::/64 " + route;
-            npcapInstall.Start();
+            Process process = new Process();
+            process.StartInfo.CreateNoWindow = true;
+            process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+            process.StartInfo.FileName = "ipv6";
+            process.StartInfo.Arguments = "rtu fe80::/64 " + route;
+            process.Start();
             System.Threading.Thread.Sleep(500);
 
-            npcapInstall.Close();
+            process.Close();
 
         }
         private static void netshipv6(string route)
@@ -1085,15 +1081,15 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications
             if (string.IsNullOrEmpty(route) || !route.All(char.IsLetterOrDigit))
                 return;
 
-            Process npcapInstall = new Process();
-            npcapInstall.StartInfo.CreateNoWindow = true;
-            npcapInstall.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            npcapInstall.StartInfo.FileName = "netsh";
-            npcapInstall.StartInfo.Arguments = "interface ipv6 add route fe80::/64 " + route;
-            npcapInstall.Start();
+            Process process = new Process();
+            process.StartInfo.CreateNoWindow = true;
+            process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+            process.StartInfo.FileName = "netsh";
+            process.StartInfo.Arguments = "interface ipv6 add route fe80::/64 " + route;
+            process.Start();
             System.Threading.Thread.Sleep(500);
 
-            npcapInstall.Close();
+            process.Close();
         }
 
         public UserLevelType GetCurrentUserAccess(String CurrentUsername, String CurrentPassword)

@@ -37,7 +37,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
     {
         private static ILog Log = LogManager.GetLogger("remotefax.log");
 
-        public enum Documenttype
+        public enum DocumentType
         {
             DATA_FROM_OTHER,
             DATA_FROM_HOST,
@@ -67,7 +67,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         protected LogInformationService service = null;
         protected SoapParams soapParams = null;
         protected AdaptorParams adaptorParams = null;
-        private FlowController flowCntroller;
+        private FlowController flowController;
         protected Target target;
         private SnmpParams snmpParams_;
         private readonly Hashtable _parameters;
@@ -150,7 +150,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                 snmpParams_ = adaptorParams_.AdaptorSnmpParams;
 
-                DeviceController.DeviceController.GetController(realModelName, (AdaptorParams)connectionInfo_.GetAdaptorParams());
+                DeviceController.DeviceController.GetController(realModelName, connectionInfo_.GetAdaptorParams());
                 devgen = DeviceController.DeviceController.GetDeviceGeneration(realModelName);
 
                 isSupportKmWsdl = adaptorParams_.AdaptorSoapParams.CheckSystemVersion(SoapParams.FeatureList.KmWsdlSystemVersion);
@@ -187,9 +187,9 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                 snmpParams_ = adaptorParams_.AdaptorSnmpParams;
 
-                flowCntroller = new FlowController(deviceID);
+                flowController = new FlowController(deviceID);
 
-                assignValuesFROMObjectProperties();
+                assignValuesFromObjectProperties();
 
             }
             catch
@@ -215,7 +215,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         private string userLoginName;
         private string userPassword_;
         private UserLevelType userLevel;
-        private bool isCorrectKmWsdlVerion = false;
+        private bool isCorrectKmWsdlVersion = false;
 
         private USERTOKEN_ENTRY _userToken = null;
         public DocumentBoxControllerWC3 _docBoxControllerWC3_;
@@ -248,24 +248,23 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
             SnmpAdaptor _adaptor = new SnmpAdaptor();
 
             UTF8Encoding encoder = new UTF8Encoding();
-            Byte[] bytes = encoder.GetBytes("FFFFFFFFFFFFFFF");
-            Byte[] unlock = encoder.GetBytes("lock");
+            Byte[] releaseValue = encoder.GetBytes("FFFFFFFFFFFFFFF");
+            Byte[] lockValue = encoder.GetBytes("lock");
 
-            String queryGet = KM_PRINT_JOB_LOG_COUNT;
             // SendGetIntMessage returns -1 if the device answers with an error. In that case the
             // loop below runs zero times and an empty list results.
-            int x = SendGetIntMessage(queryGet);
+            int logCount = SendGetIntMessage(KM_PRINT_JOB_LOG_COUNT);
             List<PRINT_JOB_LOG_ENTRY> result = new List<PRINT_JOB_LOG_ENTRY>();
 
             try
             {
-                // Reads the lock object at index 1 and then writes the bytes in unlock to it
-                // before the table is walked. The bytes in bytes are written after the walk. The
-                // set uses a timeout of at least 30 seconds.
+                // Reads the lock object at index 1 and then writes the bytes in lockValue to it
+                // before the table is walked. The bytes in releaseValue are written after the walk.
+                // The set uses a timeout of at least 30 seconds.
                 SendGetMessage(KM_LOCK, 1);
-                SendSetMessage(KM_LOCK, unlock, 1, 30000);
+                SendSetMessage(KM_LOCK, lockValue, 1, 30000);
 
-                for (int i = 1; i <= x; i++)
+                for (int i = 1; i <= logCount; i++)
                 {
 
                     int jobId = SendGetIntMessage(KM_PRINT_JOB_LOG_ID + "." + (i).ToString()); //log's id
@@ -299,10 +298,10 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                                 // The same OID is read twice: once as text and once as an integer.
                                 // The text form is preferred. The integer seconds are used only
                                 // when the text is empty.
-                                string startDate = SendGetMessage("1.3.6.1.4.1.1347.47.6.1.1.6" + "." + (i).ToString());
+                                string startDate = SendGetMessage(KM_PRINT_JOB_LOG_START_TIME + "." + (i).ToString());
                                 Log.InfoFormat("SNMP FAX log = {0}", startDate);
 
-                                int startTime = SendGetIntMessage("1.3.6.1.4.1.1347.47.6.1.1.6" + "." + (i).ToString());
+                                int startTime = SendGetIntMessage(KM_PRINT_JOB_LOG_START_TIME + "." + (i).ToString());
                                 Log.InfoFormat("SNMP FAX log = {0}", startTime);
 
                                 PRINT_JOB_LOG_ENTRY entry = new PRINT_JOB_LOG_ENTRY();
@@ -367,7 +366,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                     }
                 }
 
-                SendSetMessage(KM_LOCK, bytes, 1, 30000);
+                SendSetMessage(KM_LOCK, releaseValue, 1, 30000);
 
             }
             catch (Exception ex)
@@ -464,8 +463,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
             SnmpAdaptor _adaptor = new SnmpAdaptor();
 
             UTF8Encoding encoder = new UTF8Encoding();
-            Byte[] bytes = encoder.GetBytes("FFFFFFFFFFFFFFF");
-            Byte[] unlock = encoder.GetBytes("lock");
+            Byte[] releaseValue = encoder.GetBytes("FFFFFFFFFFFFFFF");
+            Byte[] lockValue = encoder.GetBytes("lock");
 
             try
             {
@@ -492,8 +491,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                     UserValue userValue = new UserValue(connectionInfo_.Login.UserAccessLogin, connectionInfo_.Login.UserAccessPassword);
 
-                    isCorrectKmWsdlVerion = (connectionInfo_).GetAdaptorParams().AdaptorSoapParams.CheckSystemVersion(SoapParams.FeatureList.DocumentBox);
-                    String sWsdlUrl = getHostName(ipAddress, devgen);
+                    isCorrectKmWsdlVersion = (connectionInfo_).GetAdaptorParams().AdaptorSoapParams.CheckSystemVersion(SoapParams.FeatureList.DocumentBox);
+                    String sWsdlUrl = getBoxServiceUrl(ipAddress, devgen);
 
                     userLoginName = connectionInfo_.Login.UserAccessLogin;
                     userPassword_ = connectionInfo_.Login.UserAccessPassword;
@@ -510,7 +509,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                             if (boxKind == BoxKind.FAX_RECEIVE)
                             {
-                                docBoxController = Controllers.DocumentBoxController.DocumentBoxController.GetController(modelName, (AdaptorParams)connectionInfo_.GetAdaptorParams(), false);
+                                docBoxController = Controllers.DocumentBoxController.DocumentBoxController.GetController(modelName, connectionInfo_.GetAdaptorParams(), false);
                                 _docBoxControllerWC3_ = new DocumentBoxControllerWC3();
 
                                 _userToken = loginController.Login(false).UserToken;
@@ -717,12 +716,12 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                         Dictionary<string, string> readSingleRow = readFromFAXBOXXML(prevFaxBoxname, dev_id);
 
-                        DateTime prevDateStampDateTime = convertDateDocBox(dateStamp);
+                        DateTime newestDocumentDate = convertDateDocBox(dateStamp);
 
                         // Notify only when the stored date is earlier than the newest document's
                         // date. A MinValue date means no earlier entry existed for this device and
                         // box, so no notification is raised.
-                        if (prevFAXBoxDate >= prevDateStampDateTime || prevFAXBoxDate == DateTime.MinValue)
+                        if (prevFAXBoxDate >= newestDocumentDate || prevFAXBoxDate == DateTime.MinValue)
                         {
                             return false;
                         }
@@ -754,8 +753,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
             SnmpAdaptor _adaptor = new SnmpAdaptor();
             UTF8Encoding encoder = new UTF8Encoding();
-            Byte[] bytes = encoder.GetBytes("FFFFFFFFFFFFFFF");
-            Byte[] unlock = encoder.GetBytes("lock");
+            Byte[] releaseValue = encoder.GetBytes("FFFFFFFFFFFFFFF");
+            Byte[] lockValue = encoder.GetBytes("lock");
 
             try
             {
@@ -782,8 +781,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                     UserValue userValue = new UserValue(connectionInfo_.Login.UserAccessLogin, connectionInfo_.Login.UserAccessPassword);
 
-                    isCorrectKmWsdlVerion = (connectionInfo_).GetAdaptorParams().AdaptorSoapParams.CheckSystemVersion(SoapParams.FeatureList.DocumentBox);
-                    String sWsdlUrl = getHostName(ipAddress, devgen);
+                    isCorrectKmWsdlVersion = (connectionInfo_).GetAdaptorParams().AdaptorSoapParams.CheckSystemVersion(SoapParams.FeatureList.DocumentBox);
+                    String sWsdlUrl = getBoxServiceUrl(ipAddress, devgen);
 
                     userLoginName = connectionInfo_.Login.UserAccessLogin;
                     userPassword_ = connectionInfo_.Login.UserAccessPassword;
@@ -799,7 +798,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                             if (boxKind == BoxKind.FAX_TRANSMIT)
                             {
-                                docBoxController = Controllers.DocumentBoxController.DocumentBoxController.GetController(modelName, (AdaptorParams)connectionInfo_.GetAdaptorParams(), false);
+                                docBoxController = Controllers.DocumentBoxController.DocumentBoxController.GetController(modelName, connectionInfo_.GetAdaptorParams(), false);
                                 _docBoxControllerWC3_ = new DocumentBoxControllerWC3();
                                 _userToken = loginController.Login(false).UserToken;
 
@@ -999,7 +998,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         /// </summary>
         public bool isThereANewFaxBox()
         {
-            bool test = false;
+            bool hasNewDocument = false;
 
             InitOperator(_parameters);
 
@@ -1011,7 +1010,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                 try
                 {
-                    test = saveLatestFAXBOXDocstoXML(getFAXBOXDocList(BoxKind.FAX_RECEIVE, values[FAXboxNumbernode], values[FAXboxPasswordnode]));
+                    hasNewDocument = saveLatestFAXBOXDocstoXML(getFAXBOXDocList(BoxKind.FAX_RECEIVE, values[FAXboxNumbernode], values[FAXboxPasswordnode]));
                 }
                 catch (Exception ex)
                 {
@@ -1020,19 +1019,19 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 }
             }
 
-            return test;
+            return hasNewDocument;
         }
 
         public bool isThereANewFaxRXBox()
         {
-            bool isExistingRXFAXBOX = false;
+            bool hasNewDocument = false;
 
             InitOperator(_parameters);
 
             try
             {
                 // The confirmation box is always queried as box "1" with password "0".
-                isExistingRXFAXBOX = saveLatestFAXRXDocstoXML(getFAXRXDocList(BoxKind.FAX_TRANSMIT, "1", "0"));
+                hasNewDocument = saveLatestFAXRXDocstoXML(getFAXRXDocList(BoxKind.FAX_TRANSMIT, "1", "0"));
             }
             catch (Exception ex)
             {
@@ -1040,7 +1039,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 throw;
             }
 
-            return isExistingRXFAXBOX;
+            return hasNewDocument;
         }
 
         /// <summary>
@@ -1386,7 +1385,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         /// </summary>
         protected static ISnmpAdaptor GetSnmpAdaptor()
         {
-            return (ISnmpAdaptor)AdaptorFactory.Instance.GetSnmpAdaptor();
+            return AdaptorFactory.Instance.GetSnmpAdaptor();
         }
 
         /// <summary>
@@ -1419,11 +1418,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         protected bool SendSetMessage(String key, Byte[] message, int index, int minTimeout)
         {
             SnmpValue data = new SnmpValue();
-            data.Type = 4; // OCTET STRING
+            data.Type = Ber.OCTET_STRING;
             data.SetValue(message);
-
-            //Convert to the copy argument
-            String key_ = key;
 
             SnmpTarget snmpTarget = (SnmpTarget)target;
 
@@ -1432,7 +1428,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
             try
             {
-                SnmpData result = GetSnmpAdaptor().SendSet(snmpTarget, key_ + "." + index.ToString(), data);
+                SnmpData result = GetSnmpAdaptor().SendSet(snmpTarget, key + "." + index.ToString(), data);
 
                 if (result.OpStatus == SnmpWrapper.OperationStatus.TIMEOUT)
                 {
@@ -1540,14 +1536,14 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 {
                     if (checkIfExistingFAXBOXuser(key, mainNode, subNode, NewBoxName, FAXboxNamenode, filename) == true) //Check if faxbox user is existing
                     {
-                        Dictionary<string, string> temp = readFromFAXBOXXML(NewBoxName, deviceID);
+                        Dictionary<string, string> storedEntry = readFromFAXBOXXML(NewBoxName, deviceID);
 
                         try
                         {
                             // Keeps the date stored before this update so
                             // saveLatestFAXBOXDocstoXML can compare against it. If the stored text
                             // cannot be parsed, the earliest possible date is used instead.
-                            prevFAXBoxDate = convertDateDocBox(temp[faxBoxTimenode]);
+                            prevFAXBoxDate = convertDateDocBox(storedEntry[faxBoxTimenode]);
                         }
                         catch (Exception ex)
                         {
@@ -1668,9 +1664,9 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
             if (filename.Equals(FaxBoxfilename) == true)
             {
 
-                XDocument xmlNew1 = XDocument.Load(path + filename);
+                XDocument document = XDocument.Load(path + filename);
 
-                xmlNew1.Elements(mainNode).First().Add(
+                document.Elements(mainNode).First().Add(
                     new XElement(subNode,
                         new XElement(deviceIDNode, deviceID),
                         new XElement(faxboxNameNode, NewBoxName),
@@ -1679,13 +1675,13 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                     )
                     );
 
-                xmlNew1.Save(path + filename);
+                document.Save(path + filename);
             }
             else
             {
 
-                XDocument xmlNew1 = XDocument.Load(path + filename);
-                xmlNew1.Elements(mainNode).First().Add(new XElement(subNode,
+                XDocument document = XDocument.Load(path + filename);
+                document.Elements(mainNode).First().Add(new XElement(subNode,
                     new XElement(deviceIDNode, deviceID),
                 new XElement(keynode, key),
                 new XElement(datenode, dateStamp.ToString())
@@ -1693,7 +1689,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                 )
                     );
 
-                xmlNew1.Save(path + filename);
+                document.Save(path + filename);
             }
         }
 
@@ -1705,29 +1701,29 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
             {
 
 
-                XDocument xmlNew2 = XDocument.Load(path + filename);
+                XDocument document = XDocument.Load(path + filename);
 
                 // Single throws if no entry, or more than one entry, matches this device and box
                 // name. The file must hold at most one entry per pair.
-                XElement tempX2 = xmlNew2.Descendants(subNode).Where(r => r.Element(faxboxnode).Value == newboxname && r.Element(deviceIDNode).Value == deviceID).Single();
-                tempX2.Element(keynode).Value = key;
-                tempX2.Element(faxboxnode).Value = newboxname;
-                tempX2.Element(datenode).Value = dateStamp;
-                xmlNew2.Save(path + filename);
-                return tempX2;
+                XElement entry = document.Descendants(subNode).Where(r => r.Element(faxboxnode).Value == newboxname && r.Element(deviceIDNode).Value == deviceID).Single();
+                entry.Element(keynode).Value = key;
+                entry.Element(faxboxnode).Value = newboxname;
+                entry.Element(datenode).Value = dateStamp;
+                document.Save(path + filename);
+                return entry;
             }
             else
             {
 
-                XDocument xmlNew3 = XDocument.Load(path + filename);
+                XDocument document = XDocument.Load(path + filename);
 
                 // In the non-box files an entry is matched by device id alone, and Single requires
                 // exactly one entry per device.
-                XElement tempX3 = xmlNew3.Descendants(subNode).Where(r => r.Element(deviceIDNode).Value == deviceID).Single();
-                tempX3.Element(keynode).Value = key;
-                tempX3.Element(datenode).Value = dateStamp;
-                xmlNew3.Save(path + filename);
-                return tempX3;
+                XElement entry = document.Descendants(subNode).Where(r => r.Element(deviceIDNode).Value == deviceID).Single();
+                entry.Element(keynode).Value = key;
+                entry.Element(datenode).Value = dateStamp;
+                document.Save(path + filename);
+                return entry;
             }
         }
 
@@ -1737,16 +1733,16 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         /// </summary>
         public void deleteExisting(String filename, String mainNode, String subNode)
         {
-            XDocument xmlNew1 = XDocument.Load(path + filename);
+            XDocument document = XDocument.Load(path + filename);
 
 
-            foreach (var xEle in xmlNew1.Elements())
+            foreach (var xEle in document.Elements())
             {
-                xmlNew1.Element(mainNode).SetElementValue(subNode, null);
+                document.Element(mainNode).SetElementValue(subNode, null);
 
             }
 
-            xmlNew1.Save(path + filename);
+            document.Save(path + filename);
         }
 
         /// <summary>
@@ -1837,8 +1833,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         public bool logout()
         {
             bool retval = false;
-            string modelname = modelName;
-            string devgen = DeviceController.DeviceController.GetDeviceGeneration(modelname);
+            string devgen = DeviceController.DeviceController.GetDeviceGeneration(modelName);
 
             switch (devgen)
             {
@@ -1867,9 +1862,8 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         public bool login(string userName, string userPassword, bool isLocalAuthMode)
         {
             bool retval = false;
-            string modelname = modelName;
 
-            string devgen = DeviceController.DeviceController.GetDeviceGeneration(modelname);
+            string devgen = DeviceController.DeviceController.GetDeviceGeneration(modelName);
 
             switch (devgen)
             {
@@ -1917,9 +1911,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
             Cursor.Current = Cursors.WaitCursor;
 
-            String deviceId = dev_id;
-
-            ConnectionInfo currentConnection = DeviceConnection.DeviceConnection.Instance.GetPrimaryConnection(deviceId);
+            ConnectionInfo currentConnection = DeviceConnection.DeviceConnection.Instance.GetPrimaryConnection(dev_id);
 
             ipAddress = currentConnection.IpAddress;
 
@@ -2083,15 +2075,15 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         #endregion
 
         /// <summary>
-        /// Reads the sub-address property through flowCntroller. It is enabled only when the first
+        /// Reads the sub-address property through flowController. It is enabled only when the first
         /// value is exactly "Yes". An empty list throws ArgumentOutOfRangeException.
         /// </summary>
-        public void assignValuesFROMObjectProperties()
+        public void assignValuesFromObjectProperties()
         {
             ListPropertyEntity listEntity = new ListPropertyEntity(-1);
 
             listEntity.ValuesPropertyId = SUBADDRESS_VALUE;
-            flowCntroller.LoadSingleProperty(listEntity);
+            flowController.LoadSingleProperty(listEntity);
 
             List<string> values = listEntity.Values;
             if (values != null && values[0] == "Yes")
@@ -2109,7 +2101,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
         /// port 9090, with IPv6 literals wrapped in brackets. For example "fe80::1%12" gives route
         /// "12" and host "[fe80::1%12]". Other generations keep the IPv4-style default URL.
         /// </summary>
-        public string getHostName(string ipAddress, string devgen)
+        public string getBoxServiceUrl(string ipAddress, string devgen)
         {
             string hostname = "";
 
@@ -2148,7 +2140,7 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
 
                         }
 
-                        return wsdlurl = "http://" + hostname + ":9090/ws/km-wsdl/setting/box_information";
+                        return "http://" + hostname + ":9090/ws/km-wsdl/setting/box_information";
 
                     }
                     else
@@ -2158,12 +2150,12 @@ namespace Fenvevo.Device.Controller.DeviceFaxNotificationsController
                         {
                             //For IPv6
                             hostname = "[" + ipAddress + "]";
-                            return wsdlurl = "http://" + hostname + ":9090/ws/km-wsdl/setting/box_information";
+                            return "http://" + hostname + ":9090/ws/km-wsdl/setting/box_information";
                         }
                         else
                         {
                             //For IPv4
-                            return wsdlurl = "http://" + ipAddress + ":9090/ws/km-wsdl/setting/box_information";
+                            return "http://" + ipAddress + ":9090/ws/km-wsdl/setting/box_information";
                         }
                     }
             }

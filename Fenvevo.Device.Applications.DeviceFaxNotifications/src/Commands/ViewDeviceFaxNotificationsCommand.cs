@@ -50,8 +50,8 @@ namespace Fenvevo.Device.Applications.DeviceFaxNotifications.Commands
 
             try
             {
-                UIController uIController = new UIController();
-                uIController.Start();
+                UIController uiController = new UIController();
+                uiController.Start();
             }
             catch (Exception exception)
             {
