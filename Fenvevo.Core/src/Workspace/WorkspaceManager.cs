@@ -75,7 +75,7 @@ namespace Fenvevo.Core.Workspace
 		internal const int WORKSPACE_NEWER_WORKSPACE = 13;
 		internal const int WORKSPACE_INVALID_FOLDER_CMD = 14;
         internal const int WORKSPACE_CONTAINS_OUTDATED_DB = 15;
-        internal const int WORKSPACE_NOT_ENOUGHT_SPACE = 16;
+        internal const int WORKSPACE_NOT_ENOUGH_SPACE = 16;
 
 		public const string WS_HISTORY_PROP = "WORKSPACE_HISTORY";
 		public const string FEATURE_DEVICE = "Device";
@@ -246,7 +246,7 @@ namespace Fenvevo.Core.Workspace
                 // A folder without a settings file has no recorded owner and is accepted.
                 if (!File.Exists(sWSXMLFilePath))
                     return true;
-                Properties m_workspace_Property_ = new Properties();
+                Properties workspaceProperties = new Properties();
                 try
                 {
                     XmlTextReader configurationReader = new XmlTextReader(sWSXMLFilePath);
@@ -257,7 +257,7 @@ namespace Fenvevo.Core.Workspace
                             if (configurationReader.IsStartElement()
                                 && configurationReader.LocalName == WorkspaceConst.WS_PREFERENCE_XML_ROOTNAME)
                             {
-                                m_workspace_Property_.ReadProperties(
+                                workspaceProperties.ReadProperties(
                                     configurationReader, WorkspaceConst.WS_PREFERENCE_XML_ROOTNAME);
                             }
                         }
@@ -270,13 +270,13 @@ namespace Fenvevo.Core.Workspace
 
                 // The set is created above, so it is never null here. An XML error leaves it
                 // partly or fully empty, and then the stored owner reads as the empty string.
-                if (m_workspace_Property_ == null)
+                if (workspaceProperties == null)
                 {
                     logger.Debug("WorkspaceManager.IsDirectoryOwnerSameAsLoginUser() cannot load workspace properties");
                     return false;
                 }
 
-                string sWSLoginUser = m_workspace_Property_.Get<string>(
+                string sWSLoginUser = workspaceProperties.Get<string>(
                     WorkspaceConst.WS_PREFERENCE_XML_PROP_LOGIN_USER, String.Empty);
                 string sLoginUser = PropertyService.Get(WorkspaceConst.WS_PREFERENCE_XML_PROP_LOGIN_USER);
                 // The comparison ignores case. An empty stored owner matches only an empty login
@@ -651,10 +651,10 @@ namespace Fenvevo.Core.Workspace
         }
 
 		/// <summary>
-		/// When bDeleteContentOnly is true, the folder itself is removed after its contents. When
+		/// When bDeleteDirectory is true, the folder itself is removed after its contents. When
 		/// false, the folder is emptied and kept. Subfolders are always removed.
 		/// </summary>
-		private bool DeleteWholeDirectry(string sDirFullPath, bool bDeleteContentOnly)
+		private bool DeleteWholeDirectory(string sDirFullPath, bool bDeleteDirectory)
 		{
 			if (Directory.Exists(sDirFullPath) == false)
 			{
@@ -670,7 +670,7 @@ namespace Fenvevo.Core.Workspace
 				string[] sDirList = Directory.GetDirectories(sDirFullPath);
 				foreach (string sDir in sDirList)
 				{
-					this.DeleteWholeDirectry(sDir, true);
+					this.DeleteWholeDirectory(sDir, true);
 				}
 
 				string[] sFileList = Directory.GetFiles(sDirFullPath);
@@ -679,21 +679,21 @@ namespace Fenvevo.Core.Workspace
 					File.Delete(sFile);
 				}
 
-				if (bDeleteContentOnly == true)
+				if (bDeleteDirectory == true)
 				{
 					Directory.Delete(sDirFullPath);
 				}
 			}
 			catch (Exception e)
 			{
-				logger.Debug("WorkspaceManager.DeleteWholeDirectry()", e);
+				logger.Debug("WorkspaceManager.DeleteWholeDirectory()", e);
 				bSuccess = false;
 			}
 
 			return bSuccess;
 		}
 
-		private bool CopyWholeDirectry(string sSrcDirFullPath, string sDesDirFullPath, bool bOverwrite)
+		private bool CopyWholeDirectory(string sSrcDirFullPath, string sDesDirFullPath, bool bOverwrite)
 		{
 			if (Directory.Exists(sSrcDirFullPath) == false)
 			{
@@ -715,7 +715,7 @@ namespace Fenvevo.Core.Workspace
                 }
 
                 // Copy sub directories and files
-                bSuccess &= this.CopyWholeDirectry(dirpath, destDir, bOverwrite);
+                bSuccess &= this.CopyWholeDirectory(dirpath, destDir, bOverwrite);
             }
 
 			// Copy files.
@@ -740,7 +740,7 @@ namespace Fenvevo.Core.Workspace
                 }
                 catch (Exception e)
                 {
-                    logger.Debug("WorkspaceManager.CopyWholeDirectry()", e);
+                    logger.Debug("WorkspaceManager.CopyWholeDirectory()", e);
                     bSuccess = false;
                 }
             }
@@ -794,7 +794,7 @@ namespace Fenvevo.Core.Workspace
             }
 
             Directory.CreateDirectory(sBackupWSPath);
-            bool backupSuccess = CopyWholeDirectry(sourceWSPath, sBackupWSPath, true);
+            bool backupSuccess = CopyWholeDirectory(sourceWSPath, sBackupWSPath, true);
 
             logger.DebugFormat("WorkspaceManager.BackupWorkspace(): BackupFolder: {0}", sBackupWSPath);
             logger.DebugFormat("WorkspaceManager.BackupWorkspace(): ended: Backup state: {0}", backupSuccess);
@@ -802,7 +802,7 @@ namespace Fenvevo.Core.Workspace
             // An incomplete backup is removed and null returned, so no migration runs without one.
             if (!backupSuccess)
             {
-                this.DeleteWholeDirectry(sBackupWSPath, true);
+                this.DeleteWholeDirectory(sBackupWSPath, true);
                 return null;
             }
 
@@ -813,7 +813,7 @@ namespace Fenvevo.Core.Workspace
         {
             logger.Debug("WorkspaceManager.RestoreWorkspace(): started");
 
-            bool restoreSuccess = CopyWholeDirectry(backupWSPath, currentWSPath, true);
+            bool restoreSuccess = CopyWholeDirectory(backupWSPath, currentWSPath, true);
 
             logger.DebugFormat("WorkspaceManager.RestoreWorkspace(): ended: Restore state: {0}", restoreSuccess);
 
@@ -875,35 +875,35 @@ namespace Fenvevo.Core.Workspace
         {
             string sWorkspace = null;
             // Create new instance of the folder browser dialog class.
-            using (FolderBrowserDialog betterFolderBrowser = new FolderBrowserDialog())
+            using (FolderBrowserDialog folderBrowser = new FolderBrowserDialog())
             {
                 // Set the properties according to the parameter.
-                betterFolderBrowser.ShowNewFolderButton = bShowNewFolderButton;
+                folderBrowser.ShowNewFolderButton = bShowNewFolderButton;
 
                 // This dialog is used to select and create a new workspace.
                 // Select new workspace folder.
                 if (bShowNewFolderButton)
                 {
-                    betterFolderBrowser.Description = ResourceService.GetString("sel_new_ws_folder");
+                    folderBrowser.Description = ResourceService.GetString("sel_new_ws_folder");
                 }
                 // This dialog is used to open workspace.
                 // Select existing workspace folder.
                 else
                 {
-                    betterFolderBrowser.Description = ResourceService.GetString("sel_ws_folder");
+                    folderBrowser.Description = ResourceService.GetString("sel_ws_folder");
                 }
 
                 // If the workspace directory is exist.
                 if (!String.IsNullOrEmpty(Configuration.Configuration.WorkspaceDirectory))
                 {
                     // Set the path selected by default.
-                    betterFolderBrowser.SelectedPath = Configuration.Configuration.WorkspaceDirectory;
+                    folderBrowser.SelectedPath = Configuration.Configuration.WorkspaceDirectory;
                 }
 
                 // Show the dialog to letting the user selects workspace.
-                if (betterFolderBrowser.ShowDialog() == DialogResult.OK)
+                if (folderBrowser.ShowDialog() == DialogResult.OK)
                 {
-                    sWorkspace = betterFolderBrowser.SelectedPath;
+                    sWorkspace = folderBrowser.SelectedPath;
                 }
             }
             return sWorkspace;
@@ -1131,7 +1131,7 @@ namespace Fenvevo.Core.Workspace
             // History slot 0 overrides workspace.dir as the folder to open.
             if (!String.IsNullOrEmpty(objHistory["Workspace0"]))
             {
-                sWorkspace = (string)objHistory["Workspace0"];
+                sWorkspace = objHistory["Workspace0"];
                 Configuration.Configuration.WorkspaceDirectory = sWorkspace;
             }
             InitializeWorkspace( sWorkspace, popupSelect );
@@ -1263,9 +1263,9 @@ namespace Fenvevo.Core.Workspace
 			}
 
 			// copy and save the ws 
-			if (CopyWholeDirectry(this.WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
+			if (CopyWholeDirectory(this.WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
 			{
-                ShowErrorMessage(WorkspaceManager.WORKSPACE_NOT_ENOUGHT_SPACE);
+                ShowErrorMessage(WorkspaceManager.WORKSPACE_NOT_ENOUGH_SPACE);
 				return;
 			}
 
@@ -1543,13 +1543,13 @@ namespace Fenvevo.Core.Workspace
 			errors.Add(WORKSPACE_LIMITATION, "msg_ws_limitation");
 			errors.Add(WORKSPACE_SPECIAL_CHAR, "msg_ws_special_char");
 			errors.Add(WORKSPACE_NEWER_WORKSPACE, "msg_ws_newer_ws");
-            errors.Add(WORKSPACE_NOT_ENOUGHT_SPACE, "ms_ws_out_of_memory");
+            errors.Add(WORKSPACE_NOT_ENOUGH_SPACE, "ms_ws_out_of_memory");
 
 			if (Configuration.Configuration.CommandLine)
 			{
 				// In command line mode the message is stored for the caller instead of being
 				// shown.
-				CmdLineError = (string)ResourceService.GetString((string)errors[error]);
+				CmdLineError = ResourceService.GetString((string)errors[error]);
 			}
 			else
 			{
@@ -2029,7 +2029,7 @@ namespace Fenvevo.Core.Workspace
                 if (MigrateWs.StartMigration(sWbVersion) == true)
                 {
                     // After a successful migration the backup folder is removed entirely.
-                    this.DeleteWholeDirectry(sBackupWSPath, true);
+                    this.DeleteWholeDirectory(sBackupWSPath, true);
                 }
                 else
                 {
@@ -2037,10 +2037,10 @@ namespace Fenvevo.Core.Workspace
                     // refilled from the backup. Then the backup is removed, unless the refill
                     // failed, and MIGRATION_FAILED makes LoadWorkspace fail.
                     this.CloseWorkspace();
-                    this.DeleteWholeDirectry(Configuration.Configuration.WorkspaceDirectory, false);
+                    this.DeleteWholeDirectory(Configuration.Configuration.WorkspaceDirectory, false);
                     if (this.RestoreWorkspace(Configuration.Configuration.WorkspaceDirectory, sBackupWSPath))
                     {
-                        this.DeleteWholeDirectry(sBackupWSPath, true);
+                        this.DeleteWholeDirectory(sBackupWSPath, true);
                     }
 
                     return MIGRATION_FAILED;
