@@ -23,7 +23,7 @@ namespace Jalrovik.CoreServices.Common
         public const string kmMFPColorModeCounterItem = "1.3.6.1.4.1.1347.42.3.1.2.1.1";
         public const string kmMFPScanCounterItem = "1.3.6.1.4.1.1347.42.3.1.3.1";
         public const string kmMFPScanOtherCounterItem = "1.3.6.1.4.1.1347.42.3.1.4.1.1.1";
-        public const string kmColoModeCounterItem = "1.3.6.1.4.1.1347.42.2.2.1.1.3";
+        public const string kmColorModeCounterItem = "1.3.6.1.4.1.1347.42.2.2.1.1.3";
         public const string kmFaxDeviceExist = "1.3.6.1.4.1.1347.45.8.1.1.14.4";
         public const string kmscnInputDescription = "1.3.6.1.4.1.1347.46.8.1.1.3.3.1";
         public const int DEVICE_STRIKES = 500;

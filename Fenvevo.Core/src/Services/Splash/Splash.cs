@@ -72,7 +72,7 @@ namespace Fenvevo.Core.Services.Splash
                     this.pnlPicture.BackgroundImage = Fenvevo.Core.Services.Splash.Properties.Resources.splashrtl;
             }
             // The form is sized to whichever background image was chosen above.
-            this.ClientSize = (System.Drawing.Size)pnlPicture.BackgroundImage.Size; 
+            this.ClientSize = pnlPicture.BackgroundImage.Size; 
             this.FormBorderStyle = FormBorderStyle.None;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ShowInTaskbar = false;
@@ -82,10 +82,6 @@ namespace Fenvevo.Core.Services.Splash
 
             if(rtlmode)
             {
-                int nTotWidth = this.pnlPicture.Width;
-                int nVerWidth = this.lblVersion1.Width;
-                int nCoyWidth = this.lblCopyright.Width;
-
                 this.lblVersion1.Location = new System.Drawing.Point(17, 167);
 
                 this.lblCopyright.RightToLeft = RightToLeft.No;

@@ -141,7 +141,7 @@ namespace Fenvevo.Core.Workbench.Gui
                 ConditionFailedAction cfa = codon.GetFailedAction(caller);
                 this.Visible = (cfa != ConditionFailedAction.Exclude);
                 bool enabled = (cfa != ConditionFailedAction.Disable);
-                if(enabled && (toolCommand != null) && toolCommand != null)
+                if(enabled && (toolCommand != null))
                 {
                     enabled = toolCommand.IsEnabled;
                 }

@@ -9,7 +9,7 @@ using ICSharpCode.Core;
 namespace Fenvevo.Core.Workbench.Gui
 {
     /// <summary>
-    /// ToolBar button class ported from #SharpDeveloper
+    /// ToolBar button class ported from SharpDevelop
     /// </summary>
     
     public class ToolbarStripButton : ToolStripButton, IStatusUpdate
@@ -51,7 +51,7 @@ namespace Fenvevo.Core.Workbench.Gui
 
 			// Creation may yield null here. In that case OnClick retries creating the command on
 			// each click.
-			toolCommand = (AbstractKMToolCommand)(ICSharpCode.Core.AbstractCommand)codon.AddIn.CreateObject(codon.Properties["class"]);
+			toolCommand = (AbstractKMToolCommand)codon.AddIn.CreateObject(codon.Properties["class"]);
 			if (toolCommand != null)
 			{
 				toolCommand.Owner = caller; 
@@ -87,14 +87,14 @@ namespace Fenvevo.Core.Workbench.Gui
         #endregion // Properties and Attributes
         #region Methods 
         /// <summary>
-        /// Handler called, when menu item is clocked
+        /// Handler called, when menu item is clicked
         /// </summary>
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
 			if (toolCommand == null)
 			{ 
-				toolCommand = (AbstractKMToolCommand)(ICSharpCode.Core.AbstractCommand)codon.AddIn.CreateObject(codon.Properties["class"]);
+				toolCommand = (AbstractKMToolCommand)codon.AddIn.CreateObject(codon.Properties["class"]);
 			}
 			if (toolCommand != null)
 			{
@@ -116,7 +116,7 @@ namespace Fenvevo.Core.Workbench.Gui
                 ConditionFailedAction cfa = codon.GetFailedAction(caller);
                 this.Visible = (cfa != ConditionFailedAction.Exclude);
                 bool enabled = (cfa != ConditionFailedAction.Disable);
-                if (enabled && (toolCommand != null) && toolCommand != null)
+                if (enabled && (toolCommand != null))
                 {
                     enabled = toolCommand.IsEnabled;
                 }

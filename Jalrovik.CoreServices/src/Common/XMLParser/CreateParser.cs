@@ -39,9 +39,9 @@ namespace Jalrovik.CoreServices.Common.XMLParser
         DefaultHandler handler;
 
         // Constructor
-        public CreateParser(DefaultHandler parser)
+        public CreateParser(DefaultHandler handler)
         {
-            handler = parser;
+            this.handler = handler;
         }
 
         /// <summary>

@@ -169,7 +169,7 @@ namespace Fenvevo.Core.Services.Configuration
 			if (startupPath == null)
 				return false;
 
-			// Preinitialize Jalrovik.CoreServices.Common.Config
+			// Preinitialize Fenvevo.Core.Common.Config
 			Common.Config.SetOemFlag(Oem);
 
 			workspaceDirectory = PropertyService.Get("workspace.dir");
@@ -229,9 +229,9 @@ namespace Fenvevo.Core.Services.Configuration
 		{
 			// default program folder name
 			string oldUserDataFolder="Fenvevo";
-			string userDateFolder="Knv";
+			string userDataFolder="Knv";
 			string oldUserDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "/" + oldUserDataFolder;
-			string userDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "/" + userDateFolder;
+			string userDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "/" + userDataFolder;
 			// migrate user data folder.
 			if(Directory.Exists(oldUserDataPath) && !Directory.Exists(userDataPath))
 			{
@@ -242,11 +242,11 @@ namespace Fenvevo.Core.Services.Configuration
 			// not used.
 			if(Oem)
 			{
-				userDateFolder="npm";
+				userDataFolder="npm";
 				productOptionFile= "NpmProperties";
 		
 			} 
-			CoreStartup startup = new CoreStartup(userDateFolder);
+			CoreStartup startup = new CoreStartup(userDataFolder);
 			startup.PropertiesName = productOptionFile;
 			startup.StartCoreServices();
 			return startup;
