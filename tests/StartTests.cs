@@ -51,7 +51,7 @@ namespace Program.Tests
                     {
                         answer.Stop();
                         form.Controls.Find("txtPassword", true)[0].Text = typed;
-                        (ok ? (Button)form.AcceptButton : (Button)form.CancelButton).PerformClick();
+                        (ok ? form.AcceptButton : form.CancelButton).PerformClick();
                         return;
                     }
                 }

@@ -361,7 +361,7 @@ namespace Program.Tests
             }
             form.Controls.Find("txtImportFile", true)[0].Text = fileName;
             form.Controls.Find("txtNewWorkspace", true)[0].Text = folder;
-            ((Button)form.AcceptButton).PerformClick();
+            form.AcceptButton.PerformClick();
             return true;
         }
     }

@@ -10,6 +10,7 @@ using Fenvevo.Core.Adaptors;
 using Fenvevo.Core.Common;
 using Fenvevo.Core.Workspace;
 using Fenvevo.Device.Services.DeviceConnection;
+using Fenvevo.Device.Services.DeviceConnection.ValueObjects;
 using Jalrovik.CoreServices.Common;
 
 namespace Fenvevo.Device.Workspace
@@ -105,7 +106,7 @@ namespace Fenvevo.Device.Workspace
                 "INSERT INTO ACC_DEVICE (DEVICE_ID, IP_ADDRESS, HOST_NAME, MODEL_NAME, SERIAL_NUMBER, MANAGEMENT_TYPE, AUTH_MODE, FAX_SUPPORTED) " +
                 "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
                 Guid.NewGuid().ToString(), address, GetHostName(address), modelName, serialNumber,
-                ApplicationData.ConnectionMode.ToString(), 0, isFaxSupported ? "Yes" : "No");
+                ApplicationData.ConnectionMode.ToString(), (int)ConnectionLoginInfo.AuthenticateModeValues.AM_LOCAL_DEVICE_AUTHENTICATION_MODE, isFaxSupported ? "Yes" : "No");
             Log.Info("DeviceWorkspaceFeature: registered " + modelName + " at " + address);
             return true;
         }

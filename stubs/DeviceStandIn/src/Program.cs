@@ -10,6 +10,7 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using Fenvevo.Core.Adaptors.Soap;
 
 namespace DeviceStandIn
 {
@@ -46,8 +47,8 @@ namespace DeviceStandIn
             SoapServices soap = new SoapServices(device);
 
             new SnmpAgent(address, device).Start();
-            new HttpServer(address, 9090, null, soap.Handle).Start();
-            new HttpServer(address, 9091, certificate, soap.Handle).Start();
+            new HttpServer(address, SoapParams.HTTP_PORT, null, soap.Handle).Start();
+            new HttpServer(address, SoapParams.HTTPS_PORT, certificate, soap.Handle).Start();
             new HttpServer(address, 443, certificate, soap.Handle).Start();
 
             Console.WriteLine("ready: " + address + " serving " + file);

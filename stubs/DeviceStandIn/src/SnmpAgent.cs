@@ -52,7 +52,7 @@ namespace DeviceStandIn
         {
             this.device = device;
             socket = new Socket(address.AddressFamily, SocketType.Dgram, ProtocolType.Udp);
-            socket.Bind(new IPEndPoint(address, 161));
+            socket.Bind(new IPEndPoint(address, SnmpParams.DEFAULT_PORT));
         }
 
         public void Start()

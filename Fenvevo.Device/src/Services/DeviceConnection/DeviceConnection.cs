@@ -45,7 +45,7 @@ namespace Fenvevo.Device.Services.DeviceConnection
             ConnectionLoginInfo login = new ConnectionLoginInfo(
                 row["LOGIN_USER"] as string,
                 row["LOGIN_PASSWORD"] as string,
-                row["AUTH_MODE"] is DBNull ? 0 : Convert.ToInt32(row["AUTH_MODE"]));
+                row["AUTH_MODE"] is DBNull ? (int)ConnectionLoginInfo.AuthenticateModeValues.AM_LOCAL_DEVICE_AUTHENTICATION_MODE : Convert.ToInt32(row["AUTH_MODE"]));
             return new ConnectionInfo(row["IP_ADDRESS"] as string, row["HOST_NAME"] as string, row["MODEL_NAME"] as string, login);
         }
 

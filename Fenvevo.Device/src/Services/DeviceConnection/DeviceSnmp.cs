@@ -1,5 +1,4 @@
 using Fenvevo.Core.Adaptors;
-using Fenvevo.Core.Adaptors.Interfaces;
 using Fenvevo.Core.Adaptors.Snmp;
 
 namespace Fenvevo.Device.Services.DeviceConnection
@@ -16,7 +15,7 @@ namespace Fenvevo.Device.Services.DeviceConnection
         internal static string Get(AdaptorParams adaptorParams, string oid)
         {
             Target target = AdaptorFactory.Instance.GetTarget(AdaptorFactory.ADAPTOR_TYPES.snmp.ToString(), adaptorParams.AdaptorSnmpParams.ToHashtable());
-            SnmpData data = ((ISnmpAdaptor)AdaptorFactory.Instance.GetSnmpAdaptor()).SendGet((SnmpTarget)target, oid);
+            SnmpData data = AdaptorFactory.Instance.GetSnmpAdaptor().SendGet((SnmpTarget)target, oid);
             if (data.OpStatus == SnmpWrapper.OperationStatus.TIMEOUT || data.ErrorStatus != 0)
             {
                 return null;
